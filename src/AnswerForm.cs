@@ -495,7 +495,7 @@ namespace MyGame
                 }
                 else
                 {
-                    GameEntry.GM.PlayerInfo.UsedCoin(GlobalData.ClassicBoomMoney,
+                    GameEntry.GM.PlayerInfo.UsedCoin(GameEntry.GM.CurRoom.GameMode == GameModeType.MarathonMode ? GlobalData.MarathonBoomMoney : GlobalData.ClassicBoomMoney,
                         new GameFrameworkAction(() =>
                         {
                             PropLogic_Boom(CorrectId);
@@ -527,7 +527,7 @@ namespace MyGame
                 }
                 else
                 {
-                    GameEntry.GM.PlayerInfo.UsedCoin(GlobalData.ClassicChanceMoney,
+                    GameEntry.GM.PlayerInfo.UsedCoin(GameEntry.GM.CurRoom.GameMode == GameModeType.MarathonMode ? GlobalData.MarathonChanceMoney : GlobalData.ClassicChanceMoney,
                         new GameFrameworkAction(() =>
                         {
                             PropLogic_Chance(CorrectId);

@@ -31,6 +31,7 @@ namespace MyGame
 			base.OnInit(userData);
 			EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_CloseBtn), ClickCloseBtn);
 			EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_DiamondBtn), DiamondClick);
+			m_BuyBtn.onClick.AddListener(BuyClick);
 		}
 
 		protected override void OnOpen(object userData)
@@ -82,6 +83,12 @@ namespace MyGame
 			if (m_Locked)
 				return;
 			GameEntry.Sound.PlayUISound(10001);
+			// With every card owned, BuyCard shows the shortage dialog and no diamond is spent.
+			if (GetRawCard(GameEntry.GM.GameAllCardsList) == null)
+			{
+				BuyCard();
+				return;
+			}
 			// BuyCard is the first callback. The second opens the diamond-purchase prompt.
 			GameEntry.GM.PlayerInfo.UseDimand(m_price, BuyCard, () =>
 			{

@@ -199,8 +199,8 @@ namespace MyGame
             // opens.
             Close();
 
-            //出题
-            DRQuestionQueue question = GameEntry.GM.Question(sub);
+            //出题 (a Random landing takes a question of a random subject)
+            DRQuestionQueue question = sub == SubjectType.Random ? GameEntry.GM.Question() : GameEntry.GM.Question(sub);
             GameEntry.UI.OpenUIForm(UIFormId.AnswerForm, new AnswerData(question, false));
         }
 

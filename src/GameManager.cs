@@ -19,8 +19,8 @@ namespace MyGame
     /// </summary>
     public class GameManager : GameFrameworkComponent
     {
-        // 玩家信息
-        private PlayerInfo m_PlayerInfo = new PlayerInfo();
+        // 玩家信息 (always saved under id 0, also after an in-game restart that keeps the id counter)
+        private PlayerInfo m_PlayerInfo = new PlayerInfo(0);
         // 当前房间数据
         private RoomData m_CurRoom = null;
         // 房间数据列表
@@ -812,8 +812,10 @@ namespace MyGame
 
             if (timeSpan.TotalSeconds + m_PlayerInfo.Life * 1800 > 1800)
             {
-                m_PlayerInfo.AddLife(timeSpan.Hours);
-                timeSpan.Subtract(TimeSpan.FromHours(timeSpan.Hours));
+                int addLife = (int)(timeSpan.TotalSeconds / 1800);
+                m_PlayerInfo.LifeTime += addLife * 1800 * TimeSpan.TicksPerSecond;
+                m_PlayerInfo.AddLife(addLife);
+                timeSpan = TimeSpan.FromSeconds(timeSpan.TotalSeconds % 1800);
             }
 
             int addMin = 30;

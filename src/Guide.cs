@@ -4,8 +4,8 @@ using UnityEngine;
 namespace MyGame
 {
     /// <summary>
-    /// Visible only while GM.GuideIndex equals m_Index. Once the object is hidden, Unity stops
-    /// calling Update, so it cannot show itself again.
+    /// Its children are visible only while GM.GuideIndex equals m_Index. The object itself stays
+    /// active, so Update keeps running and a later step shows once the guide reaches it.
     /// </summary>
     public class Guide : MonoBehaviour
     {
@@ -14,12 +14,20 @@ namespace MyGame
         
         private void Start()
         {
-            gameObject.SetActive(GameEntry.GM.GuideIndex == m_Index);
+            Show(GameEntry.GM.GuideIndex == m_Index);
         }
 
         private void Update()
         {
-            gameObject.SetActive(GameEntry.GM.GuideIndex == m_Index);
+            Show(GameEntry.GM.GuideIndex == m_Index);
+        }
+
+        private void Show(bool visible)
+        {
+            foreach (Transform child in transform)
+            {
+                child.gameObject.SetActive(visible);
+            }
         }
     }
 }

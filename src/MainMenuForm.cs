@@ -130,7 +130,7 @@ namespace MyGame
 
         private void DelaySubscribeAds()
         {
-            DCGRewardsAds.onCloseHandler += RewardAdOnShowFinish;
+            NORDETRARewardsAds.onCloseHandler += RewardAdOnShowFinish;
         }
 
         private void DelaySetCurrentComp()
@@ -145,7 +145,7 @@ namespace MyGame
 
         protected override void OnClose(object userData)
         {
-            DCGRewardsAds.onCloseHandler -= RewardAdOnShowFinish;
+            NORDETRARewardsAds.onCloseHandler -= RewardAdOnShowFinish;
             ClearItems();
 
             GameEntry.GM.OnRefreshCallBack -= Refresh;

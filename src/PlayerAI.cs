@@ -85,13 +85,13 @@ namespace MyGame
             }
             else
             {
-                // Draws 0..6. Only 6 triggers a character pick before the question.
+                // Draws 0..6. Only 6 triggers a character pick before a question from subjects 0..5.
                 int subType = UnityEngine.Random.Range(0, 7);
                 if (subType == 6)
                 {
                     m_curRoom.SelectOrSteal(GameSelectCharacterType.ChooseCharacter);
                     m_CharacterIndex = SelectCharacter();
-                    ClassicModeIssueQuestion(subType);
+                    ClassicModeIssueQuestion(UnityEngine.Random.Range(0, 6));
                 }
                 else
                 {
@@ -136,7 +136,7 @@ namespace MyGame
         {
             // A correct star answer adds a star and immediately picks again. A streak plays out
             // within one Update call.
-            if (m_curRoom.GameSelectCharacterType == GameSelectCharacterType.ClickStar)
+            if (m_curRoom.GameSelectCharacterType == GameSelectCharacterType.None)
             {
                 m_ClassicModeCurStarNum++;
                 ClassicModeSelectSubject();
@@ -160,7 +160,7 @@ namespace MyGame
             // MaxClassicRound. Otherwise play returns to the room.
             if (IsClassicModeEnd())
             {
-                GameEntry.GM.CurRoom.ClassicModeSettle();
+                m_curRoom.ClassicModeSettle();
                 m_curRoom.SetRoomState(RoomStateType.CloseRoom);
             }
             else

@@ -357,16 +357,12 @@ namespace MyGame
                 m_AnswerSuccessNum += 1;
 
 
-                // m_AnswerCorrect still holds the previous answer's result here. So the streak
-                // grows only when a correct answer follows a correct one, and the flag must be
-                // updated after this check.
-                if (m_AnswerCorrect == true)
+                // Every correct answer extends the streak, the first one of a run included; a wrong
+                // answer resets it below.
+                m_CurCorrectStreak += 1;
+                if (m_CurCorrectStreak > m_MaxCorrectStreak)
                 {
-                    m_CurCorrectStreak += 1;
-                    if (m_CurCorrectStreak > m_MaxCorrectStreak)
-                    {
-                        m_MaxCorrectStreak = m_CurCorrectStreak;
-                    }
+                    m_MaxCorrectStreak = m_CurCorrectStreak;
                 }
 
                 //计算分数
@@ -386,8 +382,8 @@ namespace MyGame
                 AddScore(1);
             }
 
-            // This is recorded last so the next call compares against this answer. AddScore has
-            // already saved once, and this saves again with the new flag.
+            // The last answer's result is kept in the save. AddScore has already saved once, and
+            // this saves again with the new flag.
             m_AnswerCorrect = isSuccess;
             SaveData();
         }
@@ -763,15 +759,12 @@ namespace MyGame
             m_WinNum += 1;
 
 
-            // The streak grows only when the previous game was also a win. m_WinLast is set after
-            // this check for the next game.
-            if (m_WinLast)
+            // Every win extends the streak, the first one of a run included; Lose, Draw and Giveup
+            // reset it.
+            m_CurWinningStreak += 1;
+            if (m_CurWinningStreak > m_MaxWinningStreak)
             {
-                m_CurWinningStreak += 1;
-                if (m_CurWinningStreak > m_MaxWinningStreak)
-                {
-                    m_MaxWinningStreak = m_CurWinningStreak;
-                }
+                m_MaxWinningStreak = m_CurWinningStreak;
             }
 
             m_WinLast = true;
