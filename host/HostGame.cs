@@ -22,6 +22,9 @@ namespace Host
         // Game time run after each command: long enough for the longest animation (the card draw, 3.2 s).
         private const float CommandSeconds = 3.5f;
         private const int RequestWaitMilliseconds = 15000;
+        // While a request is in flight a frame lasts as long as the wait for it, so game time keeps
+        // to real time (a slow reply must not run a question's countdown out).
+        private const int RequestPollMilliseconds = 5;
 
         private readonly string m_DataPath;
         private readonly string m_ServerUrl;
@@ -166,17 +169,17 @@ namespace Host
             }
             // A reply may lead to the next request, so the loop goes on until a few frames pass with none.
             DateTime deadline = DateTime.Now.AddMilliseconds(RequestWaitMilliseconds);
-            for (int idleFrames = 0; idleFrames < 3 && !Ended && DateTime.Now < deadline; Step())
+            for (int idleFrames = 0; idleFrames < 3 && !Ended && DateTime.Now < deadline; Step(idleFrames == 0 ? RequestPollMilliseconds / 1000f : FrameSeconds))
             {
                 WebRequestComponent webRequest = UnityGameFramework.Runtime.GameEntry.GetComponent<WebRequestComponent>();
                 idleFrames = webRequest == null || webRequest.WaitingTaskCount == 0 ? idleFrames + 1 : 0;
-                Thread.Sleep(idleFrames == 0 ? 5 : 0);
+                Thread.Sleep(idleFrames == 0 ? RequestPollMilliseconds : 0);
             }
         }
 
-        private void Step()
+        private void Step(float seconds = FrameSeconds)
         {
-            Engine.Step(FrameSeconds);
+            Engine.Step(seconds);
             if (Engine.QuitRequested)
             {
                 Quit();
@@ -256,7 +259,7 @@ namespace Host
 
         /// <summary>
         /// Each open form with the text of its shown Text widgets and the state of its toggles,
-        /// sliders, input fields and disabled buttons.
+        /// sliders, input fields and disabled buttons, and the art file of its loaded pictures.
         /// </summary>
         private string Show()
         {
@@ -315,6 +318,12 @@ namespace Host
             if (button != null && !button.interactable)
             {
                 return "(disabled)";
+            }
+            // A picture loaded from the game's art (a card, a head, a currency icon) by its file.
+            Image image = gameObject.GetComponent<Image>();
+            if (image != null && image.enabled && image.sprite != null && System.IO.Path.HasExtension(image.sprite.name))
+            {
+                return "<" + image.sprite.name + ">";
             }
             return null;
         }

@@ -70,12 +70,20 @@ namespace Tests
         }
 
         /// <summary>
-        /// A test's own call into the game's assemblies of this run.
+        /// A test's own call of a static method in the game's assemblies of this run.
         /// </summary>
-        public void Call(string assembly, string type, string method)
+        public void Call(string assembly, string type, string method, params object[] args)
         {
             Assembly loaded = AssemblyLoadContext.GetLoadContext(m_Host).LoadFromAssemblyName(new AssemblyName(assembly));
-            loaded.GetType(type).GetMethod(method).Invoke(null, null);
+            loaded.GetType(type).GetMethod(method, Array.ConvertAll(args, a => a.GetType())).Invoke(null, args);
+        }
+
+        /// <summary>
+        /// A game type of this run, for a test that drives the game's own classes between commands.
+        /// </summary>
+        public Type GameType(string assembly, string type)
+        {
+            return AssemblyLoadContext.GetLoadContext(m_Host).LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type);
         }
 
         /// <summary>

@@ -1,0 +1,241 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    public class ClassicTests
+    {
+        private const string Menu = "MainMenuForm";
+        private const string Room = "m_Root/Room - 0";
+
+        [Fact]
+        public void StartSpendsALifeAndOpensTheModeOrWarnsWhenNoLifeIsLeft()
+        {
+            string data = GameRun.NewDataPath();
+            GameRun run = new GameRun(data);
+            Assert.Equal("3", run.Shown(Menu, "m_LifeText"));
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
+            Assert.True(run.IsOpen("ClassicModeForm"));
+            run.Do("click ClassicModeForm/m_BackBtn");
+            Assert.Equal("2", run.Shown(Menu, "m_LifeText"));
+
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_ModeGroup[1]", "click SelectModeForm/m_EnterGameBtn");
+            Assert.True(run.IsOpen("ChallengeModeForm"));
+            // The challenge lobby has no way back but its first question: restart instead.
+            run.Do("quit");
+            run = new GameRun(data);
+            Assert.Equal("1", run.Shown(Menu, "m_LifeText"));
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_BackBtn");
+            Assert.Equal("0", run.Shown(Menu, "m_LifeText"));
+
+            // With no life New Game plays the rewarded ad (another area) and opens SelectModeForm.
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
+            Assert.True(run.IsOpen("SelectModeForm"));
+            Assert.False(run.IsOpen("ClassicModeForm"));
+            Assert.StartsWith("You have no lives left", run.Shown("DialogForm", "m_MessageText"));
+            run.Do("click DialogForm/m_ConfirmBtn", "click SelectModeForm/m_BackBtn");
+            Assert.Equal("0", run.Shown(Menu, "m_LifeText"));
+            Assert.DoesNotContain("Room - 3", run.Screen);
+        }
+
+        [Fact]
+        public void RightAnswerEarnsAStarAndTheRoomIsListedAgainAfterRestart()
+        {
+            string data = GameRun.NewDataPath();
+            GameRun run = new GameRun(data);
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
+            string subject = SpinAndEnter(run);
+            run.Answer(true);
+            Assert.True(run.IsOpen("ClassicModeForm"));
+            Assert.False(run.IsOpen("AnswerForm"));
+            Assert.Equal("Round 1/25", run.Shown("ClassicModeForm", "m_Round"));
+            // A subject landing earns a star; a Random landing lets the player pick the first
+            // subject not yet held (Geography) and collects it, so its toggle goes.
+            Assert.Equal(subject == null, run.Shown("ClassicModeForm", "m_CollectToggles[0]") == null);
+            run.Do("click ClassicModeForm/m_BackBtn");
+            Assert.Equal(subject == null ? "1 - 0" : "0 - 0", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Score"));
+            run.Do("quit");
+            Assert.Matches(subject == null ? "\"ClassicModeCurStarNum.{2}0" : "\"ClassicModeCurStarNum.{2}1", SavedRooms(data));
+
+            run = new GameRun(data);
+            Assert.Equal("Round 1", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Round"));
+            run.Do("click MainMenuForm/m_YourNodeData/" + Room);
+            Assert.Equal("Round 1/25", run.Shown("ClassicModeForm", "m_Round"));
+            Assert.Null(run.Shown("ClassicModeForm", "m_PointerBtn"));
+        }
+
+        [Fact]
+        public void WrongAnswerWaitsForTheOpponentWhoseTurnHandsPlayBack()
+        {
+            string data = GameRun.NewDataPath();
+            GameRun run = new GameRun(data);
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
+            SpinAndEnter(run);
+            run.Answer(false);
+            Assert.Equal("Another Chance", run.Shown("AdvertiseForm", "m_TitleText"));
+            run.Do("click AdvertiseForm/m_CancelBtn", "click AnswerForm/m_ContinueBtn");
+            Assert.Equal("Round 2", run.Shown(Menu, "m_TheirNodeData/" + Room + "/m_Round"));
+            run.Do("click MainMenuForm/m_TheirNodeData/" + Room);
+            Assert.Equal("(disabled)", run.Shown("ClassicModeForm", "m_PointerBtn"));
+            run.Do("click ClassicModeForm/m_BackBtn", "quit");
+
+            // The opponent's deadline has passed: its turn runs at the restart.
+            run = Restart(data, "AnswerTime");
+            run.Do("click MainMenuForm/m_TheirNodeData/" + Room);
+            Assert.Null(run.Shown("ClassicModeForm", "m_PointerBtn"));
+            Assert.Equal("Round 3/25", run.Shown("ClassicModeForm", "m_Round"));
+            run.Do("click ClassicModeForm/m_BackBtn");
+            Assert.Equal("Round 3", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Round"));
+        }
+
+        [Fact]
+        public void GiveUpAsksFirstAndClosesTheRoom()
+        {
+            GameRun run = new GameRun(GameRun.NewDataPath());
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_GiveupBtn");
+            Assert.Equal("Do you really want to give up this game?", run.Shown("DialogForm", "m_MessageText"));
+            run.Do("click DialogForm/m_CancelBtn");
+            Assert.False(run.IsOpen("DialogForm"));
+            Assert.True(run.IsOpen("ClassicModeForm"));
+            run.Do("click ClassicModeForm/m_GiveupBtn", "click DialogForm/m_ConfirmBtn");
+            Assert.False(run.IsOpen("ClassicModeForm"));
+            Assert.Equal("Game over", run.Shown(Menu, "m_EndNodeData/" + Room + "/m_Round"));
+        }
+
+        [Fact]
+        public void LastRoundSettlesTheMatchAndPaysTheAchievements()
+        {
+            string data = GameRun.NewDataPath();
+            GameRun run = new GameRun(data);
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_BackBtn", "quit");
+            // The rounds have run out (a player would need 25 turns to get here).
+            run = Restart(data, "Round", "26");
+            run.Do("click MainMenuForm/m_YourNodeData/" + Room);
+            SpinAndEnter(run);
+            run.Answer(true);
+            // One right answer against none: a win.
+            Assert.Equal("Game Over", run.Shown("SettlementForm", "m_ClassicWinOrLose"));
+            Assert.Matches("^[01]-0$", run.Shown("SettlementForm", "m_ClassicScore"));
+            run.Do("click SettlementForm/m_ClassicCloseBtn");
+            Assert.Equal("Game over", run.Shown(Menu, "m_EndNodeData/" + Room + "/m_Round"));
+            // First Victory (100) and Regular Player (200).
+            Assert.Equal("300", run.Shown(Menu, "m_CoinText"));
+        }
+
+        [Fact]
+        public void OpponentSettlesItsOwnRoomWhileNoRoomIsOpen()
+        {
+            string data = GameRun.NewDataPath();
+            GameRun run = new GameRun(data);
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
+            SpinAndEnter(run);
+            run.Answer(false);
+            run.Do("click AdvertiseForm/m_CancelBtn", "click AnswerForm/m_ContinueBtn", "quit");
+            GameRun.EditSave(data, "Answer.SavaRoomList", @"(Round\D+)\d+", "${1}26");
+            run = Restart(data, "AnswerTime");
+            Assert.DoesNotContain("[error]", run.Screen);
+            Assert.Equal("Game over", run.Shown(Menu, "m_TheirNodeData/" + Room + "/m_Round"));
+        }
+
+        [Fact]
+        public void ChallengeOfTwelveTimedQuestionsIsSettledAfterTheOpponentsTurn()
+        {
+            string data = GameRun.NewDataPath();
+            GameRun run = new GameRun(data);
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_ModeGroup[1]", "click SelectModeForm/m_EnterGameBtn");
+            Assert.Equal("300", run.Shown("ChallengeModeForm", "m_CoinText"));
+            run.Do("click ChallengeModeForm/m_NewGameBtn");
+            for (int i = 1; i <= 12; i++)
+            {
+                Assert.Contains(i + "/12", run.Shown("AnswerForm", "m_SubjectName"));
+                // The last question runs out of time, which counts as a wrong answer.
+                if (i < 12)
+                {
+                    run.Answer(true);
+                }
+                else
+                {
+                    run.Do("wait 21");
+                }
+            }
+            Assert.Equal("Round 12/12", run.Shown(Menu, "m_TheirNodeData/" + Room + "/m_Round"));
+            Assert.Equal("11 - 0", run.Shown(Menu, "m_TheirNodeData/" + Room + "/m_Score"));
+            int coins = int.Parse(run.Shown(Menu, "m_CoinText"));
+            run.Do("quit");
+
+            // The opponent answers its twelve at the restart; it can't reach 11 but by a freak.
+            run = Restart(data, "AnswerTime");
+            Assert.Equal("Game over", run.Shown(Menu, "m_TheirNodeData/" + Room + "/m_Round"));
+            Assert.Equal((coins + 300).ToString(), run.Shown(Menu, "m_CoinText"));
+            run.Do("click MainMenuForm/m_TheirNodeData/" + Room);
+            Assert.Equal("Game Over", run.Shown("SettlementForm", "m_ChallengeWinOrLose"));
+            Assert.Equal("11/12", run.Shown("SettlementForm", "m_ChallengeRoundTime"));
+            Assert.Equal("11", run.Shown("SettlementForm", "m_ChallengePlayerCorrectNum"));
+        }
+
+        [Fact]
+        public void OpponentTurnsEarnStarsPickCharactersAndAlwaysHandPlayBack()
+        {
+            GameRun run = new GameRun(GameRun.NewDataPath());
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
+            dynamic room = ((dynamic)run.GameType("MyGame", "MyGame.GameEntry").GetProperty("GM").GetValue(null)).CurRoom;
+            Type state = run.GameType("MyGame", "MyGame.RoomStateType");
+            Type select = run.GameType("MyGame", "MyGame.GameSelectCharacterType");
+            bool starKept = false;
+            bool randomPick = false;
+            // One opponent turn each: the player's turn ends, the opponent's deadline is due, the
+            // room is back at round 2 with no stars and no characters held by the opponent.
+            for (int turn = 0; turn < 400 && !(starKept && randomPick); turn++)
+            {
+                room.SelectOrSteal((dynamic)Enum.Parse(select, "None"));
+                room.SetRoomState((dynamic)Enum.Parse(state, "WaitingCompetr"));
+                string json = Regex.Replace((string)room.ToJson(), @"(AnswerTime\D+)\d+", "${1}0");
+                json = Regex.Replace(json, @"(\WCurStarNum\D+)\d+", "${1}0");
+                json = Regex.Replace(json, @"(Round\D+)\d+", "${1}2");
+                json = Regex.Replace(json, @"(OpponentCollect\D+)[\d,]+", "${1}0,0,0,0,0,0");
+                room.FromDict(json);
+                room.UpdateRoom();
+                Assert.Equal("UnderWay", room.CurRoomState.ToString());
+                json = room.ToJson();
+                int stars = int.Parse(Regex.Match(json, @"\WCurStarNum\D+(\d+)").Groups[1].Value);
+                // Right answers in the star state then a wrong one: stars kept, play handed back.
+                starKept |= stars > 0 && room.GameSelectCharacterType.ToString() == "None";
+                // A wrong answer after a Random (6) pick below three stars leaves the pick standing.
+                randomPick |= stars < 3 && room.GameSelectCharacterType.ToString() == "ChooseCharacter";
+            }
+            Assert.True(starKept);
+            Assert.True(randomPick);
+            Assert.DoesNotContain("Question is null", run.Do("show"));
+        }
+
+        /// <summary>
+        /// Spins the wheel and enters the question: from the character panel of the subject it
+        /// landed on (returned), or from the select root after a Random landing (null).
+        /// </summary>
+        private static string SpinAndEnter(GameRun run)
+        {
+            run.Do("click ClassicModeForm/m_PointerBtn");
+            string subject = run.Shown("ClassicModeForm", "m_ShowCharacter/m_Tilet");
+            run.Do(subject != null ? "click ClassicModeForm/m_ShowCharacter/m_EnterGameBtn" : "click ClassicModeForm/m_SelectEnterGameBtn");
+            Assert.Equal(subject ?? "Geography", run.Shown("AnswerForm", "m_SubjectName"));
+            return subject;
+        }
+
+        /// <summary>
+        /// Sets a number inside the saved rooms (the opponent's deadline "AnswerTime" by default
+        /// into the past) and starts the game again.
+        /// </summary>
+        private static GameRun Restart(string data, string key, string value = "0")
+        {
+            GameRun.EditSave(data, "Answer.SavaRoomList", "(" + key + @"\D+)\d+", "${1}" + value);
+            return new GameRun(data);
+        }
+
+        private static string SavedRooms(string data)
+        {
+            return File.ReadAllText(Path.Combine(data, "Settings.json")).Replace("\\", string.Empty);
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    public class ServiceTests
+    {
+        [Fact]
+        public void ProfilePostsReachTheServerStandIn()
+        {
+            GameRun run = new GameRun(GameRun.NewDataPath());
+            // A new profile is posted one field at a time, the name first.
+            Assert.Matches(@"\[server\] POST /PostName \{""name"":""\w+\.\w+""\}", run.Screen);
+            foreach (string post in new[] { "/PostHeadwear {\"headwear\":0}", "/PostScore {\"score\":0}", "/PostAccuracy {\"accuracy\":0.0}", "/PostHead {\"head\":" })
+            {
+                Assert.Contains("[server] POST " + post, run.Screen);
+            }
+            run.Do("click MainGameMenuForm/m_SettingBtn", "click PlayerForm/m_EditNameBtn", "type EditNameForm/m_EditNameInput Quiz Master",
+                "click EditNameForm/m_EditNameConfirmBtn");
+            Assert.Contains("[server] POST /PostName {\"name\":\"Quiz Master\"}", run.Screen);
+            Assert.False(run.IsOpen("ConnectForm"));
+        }
+
+        [Fact]
+        public void WithoutTheServerConnectFormWaitsThenTheReconnectDialogRestartsTheGame()
+        {
+            // A server that takes the connection and never answers: the first post waits (the
+            // request times out after 10 s and is sent again).
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            GameRun run = new GameRun(GameRun.NewDataPath(), "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/");
+            Assert.True(run.IsOpen("ConnectForm"));
+            Assert.False(run.IsOpen("DialogForm"));
+
+            // Now nothing listens there: the next failures bring the dialog.
+            silent.Stop();
+            run.Do("wait 1");
+            Assert.False(run.IsOpen("ConnectForm"));
+            Assert.Equal("Connection Error", run.Shown("DialogForm", "m_TitleText"));
+            run.Do("click DialogForm/m_ConfirmBtn");
+            Assert.Contains("[analytics] activation", run.Screen);
+            Assert.True(run.IsOpen("MainMenuForm"));
+            Assert.False(run.IsOpen("DialogForm"));
+        }
+
+        [Fact]
+        public void RewardedAdsGrantAClassicRespinAndASecondQuestion()
+        {
+            GameRun run = new GameRun(GameRun.NewDataPath());
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_PointerBtn");
+            // The again-chance is offered on the character panel of a subject landing.
+            for (int spin = 0; spin < 20 && run.Shown("ClassicModeForm", "m_ShowCharacter/m_Tilet") == null; spin++)
+            {
+                run.Do("click ClassicModeForm/m_BackBtn", "click MainMenuForm/m_YourNodeData/m_Root/Room - 0", "click ClassicModeForm/m_PointerBtn");
+            }
+            run.Do("click ClassicModeForm/m_ShowCharacter/m_AgainChanceBtn");
+            Assert.Matches(@"\[ads\] rewarded 51002\s+\[analytics\] Brain Crack Classic_Rotate_Click", run.Screen);
+            run.Do(run.Shown("ClassicModeForm", "m_ShowCharacter/m_Tilet") != null
+                ? "click ClassicModeForm/m_ShowCharacter/m_EnterGameCenterBtn" : "click ClassicModeForm/m_SelectEnterGameBtn");
+
+            run.Answer(false);
+            Assert.Equal("(disabled)", run.Shown("AnswerForm", "m_PropBoomBtn"));
+            run.Do("click AdvertiseForm/m_CommonBtn");
+            Assert.Contains("[ads] rewarded 51003", run.Screen);
+            // A new question to answer, and a right answer goes on with the match.
+            Assert.Null(run.Shown("AnswerForm", "m_PropBoomBtn"));
+            run.Answer(true);
+            Assert.True(run.IsOpen("ClassicModeForm"));
+            Assert.False(run.IsOpen("MainMenuForm"));
+        }
+
+        [Fact]
+        public void AnalyticsEventsAreSentThroughTheSdk()
+        {
+            GameRun run = new GameRun(GameRun.NewDataPath());
+            Assert.Contains("[analytics] init ", run.Screen);
+            Assert.Contains("[analytics] activation", run.Screen);
+            Assert.Contains("[analytics] Brain Crack Home_Show", run.Screen);
+            run.Do("click MainGameMenuForm/m_RankBtn");
+            Assert.Contains("[analytics] Brain Crack Ranking_Show", run.Screen);
+        }
+
+        [Fact]
+        public void LivesComeBackOneEvery30MinutesAlsoForTheTimeAway()
+        {
+            string data = GameRun.NewDataPath();
+            new GameRun(data).Do("quit");
+            // No life left, the refill started 65 minutes ago.
+            GameRun.EditSave(data, "Answer.PlayerInfo0", "\"Life\":3", "\"Life\":0");
+            GameRun.EditSave(data, "Answer.PlayerInfo0", "\"LifeTime\":-1", "\"LifeTime\":" + DateTime.Now.AddMinutes(-65).Ticks);
+            GameRun run = new GameRun(data);
+            Assert.Equal("2", run.Shown("MainMenuForm", "m_LifeText"));
+            Assert.Matches("^2[45]:[0-5][0-9]$", run.Shown("MainMenuForm", "m_LifeTimeText"));
+            run.Do("quit");
+
+            // The two lives are not paid twice, and the third comes when the countdown ends.
+            run = new GameRun(data);
+            Assert.Equal("2", run.Shown("MainMenuForm", "m_LifeText"));
+            Assert.Matches("^2[45]:[0-5][0-9]$", run.Shown("MainMenuForm", "m_LifeTimeText"));
+            run.Do("wait 1510");
+            Assert.Equal("3", run.Shown("MainMenuForm", "m_LifeText"));
+            Assert.Null(run.Shown("MainMenuForm", "m_LifeTimeText"));
+        }
+
+        [Fact]
+        public void GuideShowsALaterStepAfterNextGuide()
+        {
+            GameRun run = new GameRun(GameRun.NewDataPath());
+            // As a prefab holds it: a Guide for step 1 over its content, a child object.
+            dynamic guide = Activator.CreateInstance(run.GameType("Stubs", "UnityEngine.GameObject"), "Guide");
+            dynamic step = Activator.CreateInstance(run.GameType("Stubs", "UnityEngine.GameObject"), "Step");
+            step.transform.SetParent(guide.transform);
+            Type guideType = run.GameType("MyGame", "MyGame.Guide");
+            guideType.GetField("m_Index", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(guide.AddComponent(guideType), 1);
+            run.Do("wait 1");
+            Assert.False(step.activeInHierarchy);
+
+            // New Game moves the guide on (GameManager.NextGuide) to step 1.
+            run.Do("click MainMenuForm/m_NewGameBtn");
+            Assert.True(step.activeInHierarchy);
+        }
+    }
+}
