@@ -242,7 +242,8 @@ namespace Host
                     name = segment.Substring(0, bracket);
                     index = int.Parse(segment.Substring(bracket + 1, segment.Length - bracket - 2));
                 }
-                found = candidates.FindAll(t => t.name == name).Count > index ? candidates.FindAll(t => t.name == name)[index] : null;
+                List<Transform> alike = candidates.FindAll(t => t.name == name);
+                found = index < alike.Count ? alike[index] : null;
                 if (found == null)
                 {
                     m_Output.AppendLine("no such object: " + path);

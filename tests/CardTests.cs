@@ -32,7 +32,7 @@ namespace Tests
             Assert.Equal("Lion", run.Shown("PreviewHaveCardForm", Series + "[0]/m_Content/m_CardItemTmp[0]/m_CardName"));
             Assert.Equal("Space", run.Shown("PreviewHaveCardForm", Series + "[2]/m_SeriesName"));
             Assert.Equal("Rocket", run.Shown("PreviewHaveCardForm", Series + "[2]/m_Content/m_CardItemTmp[1]/m_CardName"));
-            Assert.Equal(0, LitCards(run).Length);
+            Assert.Empty(LitCards(run));
             run.Do("click PreviewHaveCardForm/m_MoreCardBtn");
             Assert.Equal("2", run.Shown("CardShopForm", "m_DiamondNum"));
             Assert.Equal("1", run.Shown("CardShopForm", "m_Price"));
