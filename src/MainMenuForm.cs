@@ -409,12 +409,14 @@ namespace MyGame
 
         private void RewardAdOnShowFinish(string slotId, bool isReward)
         {
-            // Only a rewarded close of slot "51005" starts a game; other slots and unrewarded
-            // closes do nothing. The id must match the one in OnClickNewGame.
+            // Only a rewarded close of slot "51005" gives the life the start spends and starts a
+            // game; other slots and unrewarded closes do nothing. The id must match the one in
+            // OnClickNewGame.
             if (isReward)
             {
                 if (slotId.Equals("51005"))
                 {
+                    GameEntry.GM.PlayerInfo.AddLife(1);
                     DoNewGame();
                 }
             }

@@ -81,6 +81,24 @@ namespace MyGame
 
         private void OnEnterDuelGame(GameObject go)
         {
+            // The ticket is spent before the duel starts; on a shortage nothing is spent and the
+            // "more coins" offer opens instead.
+            GameEntry.GM.PlayerInfo.UsedCoin(m_GameTicket, EnterDuelGame, () =>
+            {
+                UIExtension.OpenUIForm(GameEntry.UI, UIFormId.AdvertiseForm,
+                    new AdvertiseParams
+                    {
+                        Mode = AdvertiseType.PurchaseCoin,
+                        Title = GameEntry.Localization.GetString("AdvertiseForm.MoreCoinTitle"),
+                        Message = GameEntry.Localization.GetString("AdvertiseForm.MoreCoinMessage"),
+                        ConfirmText = GameEntry.Localization.GetString("AdvertiseForm.MoreCoinConfirm"),
+                        IsVideoIconActive = false
+                    });
+            });
+        }
+
+        private void EnterDuelGame()
+        {
             Close(true);
             // The panel and the owning form both close before the room is created and the duel
             // form opens.

@@ -215,16 +215,6 @@ namespace MyGame
             {
                 case GameModeType.ClassicMode:
                     GameEntry.UI.OpenUIForm(UIFormId.ClassicModeForm, roomData);
-
-                    // Only a classic start with fewer than 3 lives does this. LifeTime is stamped
-                    // with the current ticks and saved before FreeAddPlayerLife is called. While
-                    // FreeAddingLife is set, an existing LifeTime is not overwritten.
-                    if (GameEntry.GM.PlayerInfo.Life < 3 && !GameEntry.GM.FreeAddingLife)
-                    {
-                        GameEntry.GM.PlayerInfo.LifeTime = DateTime.Now.Ticks;
-                        GameEntry.GM.PlayerInfo.SaveData();
-                        GameEntry.GM.FreeAddPlayerLife();
-                    }
                     break;
                 case GameModeType.ChallengeMode:
                     GameEntry.UI.OpenUIForm(UIFormId.ChallengeModeForm, roomData);
@@ -234,6 +224,16 @@ namespace MyGame
                 case GameModeType.DuelMode:
                     break;
 
+            }
+
+            // Any start with fewer than 3 lives does this. LifeTime is stamped with the current
+            // ticks and saved before FreeAddPlayerLife is called. While FreeAddingLife is set, an
+            // existing LifeTime is not overwritten.
+            if (GameEntry.GM.PlayerInfo.Life < 3 && !GameEntry.GM.FreeAddingLife)
+            {
+                GameEntry.GM.PlayerInfo.LifeTime = DateTime.Now.Ticks;
+                GameEntry.GM.PlayerInfo.SaveData();
+                GameEntry.GM.FreeAddPlayerLife();
             }
         }
     }

@@ -11,7 +11,7 @@ namespace Tests
         private const string Room = "m_Root/Room - 0";
 
         [Fact]
-        public void StartSpendsALifeAndOpensTheModeOrWarnsWhenNoLifeIsLeft()
+        public void StartSpendsALifeAndWithNoneLeftTheRewardedAdGivesTheOneItSpends()
         {
             string data = GameRun.NewDataPath();
             GameRun run = new GameRun(data);
@@ -30,14 +30,21 @@ namespace Tests
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_BackBtn");
             Assert.Equal("0", run.Shown(Menu, "m_LifeText"));
 
-            // With no life New Game plays the rewarded ad (another area) and opens SelectModeForm.
+            // With no life New Game plays the rewarded ad, whose life the start then spends.
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
-            Assert.True(run.IsOpen("SelectModeForm"));
-            Assert.False(run.IsOpen("ClassicModeForm"));
-            Assert.StartsWith("You have no lives left", run.Shown("DialogForm", "m_MessageText"));
-            run.Do("click DialogForm/m_ConfirmBtn", "click SelectModeForm/m_BackBtn");
+            Assert.True(run.IsOpen("ClassicModeForm"));
+            run.Do("click ClassicModeForm/m_BackBtn");
             Assert.Equal("0", run.Shown(Menu, "m_LifeText"));
-            Assert.DoesNotContain("Room - 3", run.Screen);
+        }
+
+        [Fact]
+        public void AChallengeStartAlsoStartsTheLifeRefill()
+        {
+            string data = GameRun.NewDataPath();
+            new GameRun(data).Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_ModeGroup[1]", "click SelectModeForm/m_EnterGameBtn", "quit");
+            GameRun run = new GameRun(data);
+            Assert.Equal("2", run.Shown(Menu, "m_LifeText"));
+            Assert.Matches("^29:[0-5][0-9]$", run.Shown(Menu, "m_LifeTimeText"));
         }
 
         [Fact]

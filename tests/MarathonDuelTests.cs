@@ -90,9 +90,12 @@ namespace Tests
         }
 
         [Fact]
-        public void DuelFromTheChosenLevelPlaysUpToFiveRoundsAndPaysItsRewardByResult()
+        public void DuelFromTheChosenLevelTakesItsTicketPlaysUpToFiveRoundsAndPaysItsRewardByResult()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            string data = GameRun.NewDataPath();
+            new GameRun(data).Do("quit");
+            GameRun.EditSave(data, "Answer.PlayerInfo0", "\"Coin\":0", "\"Coin\":1200");
+            GameRun run = new GameRun(data);
             run.Do("click MainMenuForm/m_DuelGameBtn");
             Assert.Equal("400", run.Shown("SelectDuelForm", "m_RewardCoinText[0]"));
             Assert.Equal("12000", run.Shown("SelectDuelForm", "m_RewardCoinText[2]"));
@@ -104,6 +107,7 @@ namespace Tests
             Assert.NotNull(run.Shown("SelectDuelForm", "m_ReadyRoot/m_OpponentNameText"));
             run.Do("click SelectDuelForm/m_ReadyRoot/m_StartGameBtn");
             Assert.False(run.IsOpen("SelectDuelForm"));
+            Assert.Equal("0", run.Shown("AnswerForm", "m_CoinNum"));
 
             // The opponent's answers are random: the player answers rounds 1, 3 and 5 right, and
             // the duel ends once a side has three or after round 5.
@@ -132,9 +136,22 @@ namespace Tests
         }
 
         [Fact]
-        public void DuelWheelLandingOnRandomStillBringsAQuestion()
+        public void DuelWithoutTheTicketsCoinsDoesNotStartAndOffersCoins()
         {
             GameRun run = new GameRun(GameRun.NewDataPath());
+            run.Do("click MainMenuForm/m_DuelGameBtn", "click SelectDuelForm/m_StartGameBtns[0]", "click SelectDuelForm/m_ReadyRoot/m_StartGameBtn");
+            Assert.Equal("More Coins", run.Shown("AdvertiseForm", "m_TitleText"));
+            Assert.True(run.IsOpen("SelectDuelForm"));
+            Assert.False(run.IsOpen("AnswerForm"));
+        }
+
+        [Fact]
+        public void DuelWheelLandingOnRandomStillBringsAQuestion()
+        {
+            string data = GameRun.NewDataPath();
+            new GameRun(data).Do("quit");
+            GameRun.EditSave(data, "Answer.PlayerInfo0", "\"Coin\":0", "\"Coin\":200");
+            GameRun run = new GameRun(data);
             run.Do("click MainMenuForm/m_DuelGameBtn", "click SelectDuelForm/m_StartGameBtns[0]");
             // With this seed the wheel's first draw, GetRandom(0, 7), is 6: SubjectType.Random.
             run.Call("Stubs", "GameFramework.Utility+Random", "SetSeed", 6);
