@@ -14,6 +14,7 @@ namespace MyGame
         public LoginServer(LoginData data)
         {
             m_LoginData = data;
+            Init("Login", SendSuccess, SendFailure);
         }
 
         /// <summary>

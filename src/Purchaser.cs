@@ -36,6 +36,7 @@ namespace MyGame
 
         private Purchaser()
         {
+            ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
             IDataTable<DRGoods> dtGoods = GameEntry.DataTable.GetDataTable<DRGoods>();
             foreach (DRGoods goods in dtGoods)
             {
@@ -45,8 +46,9 @@ namespace MyGame
                 item.value = goods.Num;
                 item.price = goods.PayNum;
                 m_Items.Add(item);
+                builder.AddProduct(item.productID, item.productType);
             }
-            m_StoreController = UnityPurchasing.Initialize(this);
+            UnityPurchasing.Initialize(this, builder);
         }
 
         public void BuyProduct(string productId)
@@ -55,8 +57,19 @@ namespace MyGame
             m_StoreController.InitiatePurchase(productId);
         }
 
-        public PurchaseProcessingResult ProcessPurchase(string productId)
+        public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
         {
+            m_StoreController = controller;
+        }
+
+        public void OnInitializeFailed(InitializationFailureReason error)
+        {
+            Log.Warning("Purchaser initialization failed: " + error);
+        }
+
+        public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
+        {
+            string productId = args.purchasedProduct.definition.id;
             int index = m_Items.FindIndex(item => item.productID.Equals(productId));
             if (index < 0)
             {
@@ -71,9 +84,9 @@ namespace MyGame
             return PurchaseProcessingResult.Complete;
         }
 
-        public void OnPurchaseFailed(string productId, PurchaseFailureReason reason)
+        public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
         {
-            Log.Warning("Purchaser purchase of " + productId + " failed: " + reason);
+            Log.Warning("Purchaser purchase of " + product.definition.id + " failed: " + reason);
         }
     }
 }

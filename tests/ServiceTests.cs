@@ -26,6 +26,19 @@ namespace Tests
         }
 
         [Fact]
+        public void LoginPostReachesTheServerStandInAndItsReplyClosesTheConnectForm()
+        {
+            GameRun run = new GameRun(GameRun.NewDataPath());
+            dynamic login = Activator.CreateInstance(run.GameType("MyGame", "MyGame.LoginData"));
+            login.SetValue("quiz", "secret");
+            dynamic server = Activator.CreateInstance(run.GameType("MyGame", "MyGame.LoginServer"), (object)login);
+            server.ToServer(null);
+            run.Do("wait 1");
+            Assert.Contains("[server] POST /Login {\"name\":\"quiz\",\"password\":\"secret\"}", run.Screen);
+            Assert.False(run.IsOpen("ConnectForm"));
+        }
+
+        [Fact]
         public void WithoutTheServerConnectFormWaitsThenTheReconnectDialogRestartsTheGame()
         {
             // A server that takes the connection and never answers: the first post waits (the

@@ -1,5 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing, not the real package): the store answers unpaid, so every purchase fails.
 
+using System.Collections.Generic;
+
 namespace UnityEngine.Purchasing
 {
     /// <summary>
@@ -20,6 +22,14 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
+    /// Why the store could not start.
+    /// </summary>
+    public enum InitializationFailureReason
+    {
+        PurchasingUnavailable, NoProductsAvailable, AppNotKnown
+    }
+
+    /// <summary>
     /// The listener's answer to a paid purchase.
     /// </summary>
     public enum PurchaseProcessingResult
@@ -28,13 +38,17 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// Receives the outcome of each purchase.
+    /// Receives the store's start and the outcome of each purchase.
     /// </summary>
     public interface IStoreListener
     {
-        PurchaseProcessingResult ProcessPurchase(string productId);
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
 
-        void OnPurchaseFailed(string productId, PurchaseFailureReason reason);
+        void OnInitializeFailed(InitializationFailureReason error);
+
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args);
+
+        void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
     }
 
     /// <summary>
@@ -46,14 +60,76 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
+    /// The store's platform extensions (none here).
+    /// </summary>
+    public interface IExtensionProvider
+    {
+    }
+
+    /// <summary>
+    /// The store module of the platform.
+    /// </summary>
+    public class StandardPurchasingModule
+    {
+        public static StandardPurchasingModule Instance()
+        {
+            return new StandardPurchasingModule();
+        }
+    }
+
+    /// <summary>
+    /// A store product's id and kind.
+    /// </summary>
+    public class ProductDefinition
+    {
+        public string id;
+        public ProductType type;
+    }
+
+    /// <summary>
+    /// A product of the store.
+    /// </summary>
+    public class Product
+    {
+        public ProductDefinition definition;
+    }
+
+    /// <summary>
+    /// A paid purchase.
+    /// </summary>
+    public class PurchaseEventArgs
+    {
+        public Product purchasedProduct;
+    }
+
+    /// <summary>
+    /// The products the store is started with.
+    /// </summary>
+    public class ConfigurationBuilder
+    {
+        internal readonly List<Product> m_Products = new List<Product>();
+
+        public static ConfigurationBuilder Instance(StandardPurchasingModule module)
+        {
+            return new ConfigurationBuilder();
+        }
+
+        public ConfigurationBuilder AddProduct(string id, ProductType type)
+        {
+            m_Products.Add(new Product { definition = new ProductDefinition { id = id, type = type } });
+            return this;
+        }
+    }
+
+    /// <summary>
     /// Entry point of the store.
     /// </summary>
     public static class UnityPurchasing
     {
-        public static IStoreController Initialize(IStoreListener listener)
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             Debug.Log("[store] initialized");
-            return new StandInStoreController(listener);
+            listener.OnInitialized(new StandInStoreController(listener, builder.m_Products), null);
         }
     }
 
@@ -79,23 +155,26 @@ namespace UnityEngine.Purchasing
     internal class StandInStoreController : IStoreController
     {
         private readonly IStoreListener m_Listener;
+        private readonly List<Product> m_Products;
 
-        public StandInStoreController(IStoreListener listener)
+        public StandInStoreController(IStoreListener listener, List<Product> products)
         {
             m_Listener = listener;
+            m_Products = products;
         }
 
         public void InitiatePurchase(string productId)
         {
+            Product product = m_Products.Find(p => p.definition.id == productId);
             if (StandInStore.s_Approved)
             {
                 Debug.Log("[store] purchase " + productId + " paid");
-                m_Listener.ProcessPurchase(productId);
+                m_Listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
             }
             else
             {
                 Debug.Log("[store] purchase " + productId + " declined");
-                m_Listener.OnPurchaseFailed(productId, PurchaseFailureReason.PaymentDeclined);
+                m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }
         }
     }
