@@ -733,6 +733,7 @@ namespace MyGame
                 GameEntry.GM.CurRoom.PlayerHasCollectThree(new GameFrameworkAction(() =>
                 {
                     GameEntry.GM.SetCurRoomState(RoomStateType.WaitingCompetr);
+                    CloseBackMainMenu();
                 }), new GameFrameworkAction(() =>
                 {
                     if (GameEntry.GM.CurRoom.ClassicModeIsEnd())

@@ -38,6 +38,19 @@ namespace MyGame
         }
 
         /// <summary>
+        /// SettingForm, opened from here, closes with this form.
+        /// </summary>
+        protected override void OnClose(object userData)
+        {
+            UGuiForm settingForm = GameEntry.UI.GetUIForm(UIFormId.SettingForm);
+            if (settingForm != null)
+            {
+                settingForm.Close();
+            }
+            base.OnClose(userData);
+        }
+
+        /// <summary>
         /// Public so other forms can call it after the name or level changes. It reads PlayerInfo
         /// fresh each time and caches nothing.
         /// </summary>
@@ -50,6 +63,7 @@ namespace MyGame
 
         private void ClickPlayerBtn(GameObject go)
         {
+            Close();
             GameEntry.UI.OpenUIForm(UIFormId.PlayerForm);
         }
 

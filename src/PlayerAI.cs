@@ -167,6 +167,7 @@ namespace MyGame
             {
                 m_curRoom.SetRoomState(RoomStateType.UnderWay);
             }
+            GameEntry.GM.FireRefreshEvent(m_curRoom, m_curRoom);
         }
 
         // 随机挑选一个玩家没有收集的卡片
@@ -218,6 +219,7 @@ namespace MyGame
             {
                 m_curRoom.ChallengeModeSettle();
                 m_curRoom.SetRoomState(RoomStateType.CloseRoom);
+                GameEntry.GM.FireRefreshEvent(m_curRoom, m_curRoom);
             }
         }
 

@@ -88,13 +88,28 @@ namespace Tests
             Assert.Equal("(disabled)", run.Shown("ClassicModeForm", "m_PointerBtn"));
             run.Do("click ClassicModeForm/m_BackBtn", "quit");
 
-            // The opponent's deadline has passed: its turn runs at the restart.
+            // The opponent's deadline has passed: its turn runs at the restart and moves the room
+            // on the open menu.
             run = Restart(data, "AnswerTime");
-            run.Do("click MainMenuForm/m_TheirNodeData/" + Room);
+            Assert.Equal("Round 3", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Round"));
+            run.Do("click MainMenuForm/m_YourNodeData/" + Room);
             Assert.Null(run.Shown("ClassicModeForm", "m_PointerBtn"));
             Assert.Equal("Round 3/25", run.Shown("ClassicModeForm", "m_Round"));
-            run.Do("click ClassicModeForm/m_BackBtn");
-            Assert.Equal("Round 3", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Round"));
+        }
+
+        [Fact]
+        public void AThirdCharacterInTheFirstRoundHandsTheTurnToTheOpponent()
+        {
+            string data = GameRun.NewDataPath();
+            new GameRun(data).Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_BackBtn", "quit");
+            // Two characters held and a full crown whose character is chosen.
+            GameRun.EditSave(data, "Answer.SavaRoomList", @"(PlayerCollect\W+)[\d,]+", "${1}1,1,0,0,0,0");
+            GameRun.EditSave(data, "Answer.SavaRoomList", @"(GameSelectCharacterType\W+)None", "${1}ChooseCharacter");
+            GameRun run = Restart(data, "ClassicModeCurStarNum", "3");
+            run.Do("click MainMenuForm/m_YourNodeData/" + Room, "click ClassicModeForm/m_SelectEnterGameBtn");
+            run.Answer(true);
+            Assert.False(run.IsOpen("AnswerForm"));
+            Assert.Equal("Round 2", run.Shown(Menu, "m_TheirNodeData/" + Room + "/m_Round"));
         }
 
         [Fact]
@@ -143,7 +158,7 @@ namespace Tests
             GameRun.EditSave(data, "Answer.SavaRoomList", @"(Round\D+)\d+", "${1}26");
             run = Restart(data, "AnswerTime");
             Assert.DoesNotContain("[error]", run.Screen);
-            Assert.Equal("Game over", run.Shown(Menu, "m_TheirNodeData/" + Room + "/m_Round"));
+            Assert.Equal("Game over", run.Shown(Menu, "m_EndNodeData/" + Room + "/m_Round"));
         }
 
         [Fact]
@@ -174,9 +189,9 @@ namespace Tests
 
             // The opponent answers its twelve at the restart; it can't reach 11 but by a freak.
             run = Restart(data, "AnswerTime");
-            Assert.Equal("Game over", run.Shown(Menu, "m_TheirNodeData/" + Room + "/m_Round"));
+            Assert.Equal("Game over", run.Shown(Menu, "m_EndNodeData/" + Room + "/m_Round"));
             Assert.Equal((coins + 300).ToString(), run.Shown(Menu, "m_CoinText"));
-            run.Do("click MainMenuForm/m_TheirNodeData/" + Room);
+            run.Do("click MainMenuForm/m_EndNodeData/" + Room);
             Assert.Equal("Game Over", run.Shown("SettlementForm", "m_ChallengeWinOrLose"));
             Assert.Equal("11/12", run.Shown("SettlementForm", "m_ChallengeRoundTime"));
             Assert.Equal("11", run.Shown("SettlementForm", "m_ChallengePlayerCorrectNum"));

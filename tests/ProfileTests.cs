@@ -8,7 +8,7 @@ namespace Tests
         private const string Rows = "m_AchievementContent/m_AchievementItemTmp";
 
         [Fact]
-        public void PlayerTabOpensThePlayerFormWhoseOtherFormClosesWithIt()
+        public void PlayerTabOpensThePlayerFormWhoseOtherAndSettingFormsCloseWithIt()
         {
             GameRun run = new GameRun(GameRun.NewDataPath());
             run.Do("click MainGameMenuForm/m_SettingBtn");
@@ -27,10 +27,13 @@ namespace Tests
             // Its profile button leads back to the one PlayerForm.
             run.Do("click OtherForm/m_BrowsePersonalProfileBtn");
             Assert.Single(Regex.Matches(run.Screen, "== PlayerForm"));
+            Assert.False(run.IsOpen("OtherForm"));
 
-            run.Do("click MainGameMenuForm/m_MainBtn");
+            // SettingForm, opened from OtherForm, closes with it when the tab changes.
+            run.Do("click PlayerForm/m_OtherBtn", "click OtherForm/m_SettingBtn", "click MainGameMenuForm/m_MainBtn");
             Assert.False(run.IsOpen("PlayerForm"));
             Assert.False(run.IsOpen("OtherForm"));
+            Assert.False(run.IsOpen("SettingForm"));
             run.Do("click MainGameMenuForm/m_SettingBtn");
             Assert.Equal(name, run.Shown("PlayerForm", "m_PlayerName"));
         }
