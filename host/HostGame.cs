@@ -133,7 +133,10 @@ namespace Host
 
         /// <summary>
         /// Prefab data that no generic rule can tell: the tab bar keeps its four tabs in one toggle
-        /// group, with the main tab on; the duel form's how-to-play root is a panel (XMonoBehavior).
+        /// group, with the main tab on; the duel form's how-to-play root is a panel (XMonoBehavior);
+        /// each shop page and each purchase offer's layout holds a goods panel of its kind; a
+        /// tutorial step (Guide) with its hint sits at each button that moves the guide on; the
+        /// rename dialog has a close button.
         /// </summary>
         private static void OnComponentBuilt(Component component)
         {
@@ -151,11 +154,65 @@ namespace Host
             {
                 ((GameObject)Field(component, "m_HowToPlayRoot")).AddComponent<XMonoBehavior>();
             }
+            else if (component is ShopForm)
+            {
+                // Page 0 (featured) keeps the panel's own goods; then lives, diamonds, coins.
+                AdvertiseShop[] pages = (AdvertiseShop[])Field(component, "m_AdvertiseShops");
+                SetField(pages[1], "goodsIds", new List<int> { 3, 4, 14 });
+                SetField(pages[2], "goodsIds", new List<int> { 5, 6, 13 });
+                SetField(pages[3], "goodsIds", new List<int> { 7, 8, 12 });
+            }
+            else if (component is AdvertiseForm)
+            {
+                // Layouts 1 to 3: more coins, more right answers, more diamonds.
+                GameObject[] layouts = (GameObject[])Field(component, "m_ModeObjects");
+                SetField(layouts[0].AddComponent<AdvertiseShop>(), "goodsIds", new List<int> { 7, 8, 12 });
+                SetField(layouts[1].AddComponent<AdvertiseShop>(), "goodsIds", new List<int> { 1, 2, 9 });
+                SetField(layouts[2].AddComponent<AdvertiseShop>(), "goodsIds", new List<int> { 5, 6, 13 });
+            }
+            else if (component is MainMenuForm)
+            {
+                AddGuide((GameObject)Field(component, "m_NewGameBtn"), 0);
+            }
+            else if (component is SelectModeForm)
+            {
+                AddGuide((GameObject)Field(component, "m_EnterGameBtn"), 1);
+            }
+            else if (component is ClassicModeForm)
+            {
+                AddGuide(((Button)Field(component, "m_PointerBtn")).gameObject, 2);
+            }
+            else if (component is ShowCharacter)
+            {
+                AddGuide((GameObject)Field(component, "m_EnterGameBtn"), 3);
+            }
+            else if (component is UIForm && component.GetComponent<EditNameForm>() != null)
+            {
+                // A copy keeps no listeners, so the close button is wired on the form's instance.
+                GameObject close = new GameObject("m_CloseBtn");
+                close.transform.SetParent(component.transform);
+                close.AddComponent<Button>().onClick.AddListener(component.GetComponent<EditNameForm>().OnCloseBtnClick);
+            }
+        }
+
+        private static void AddGuide(GameObject button, int index)
+        {
+            GameObject guide = new GameObject("Guide");
+            guide.transform.SetParent(button.transform);
+            SetField(guide.AddComponent<Guide>(), "m_Index", index);
+            GameObject hint = new GameObject("Hint");
+            hint.transform.SetParent(guide.transform);
+            hint.AddComponent<Text>().text = "Tap here";
         }
 
         private static object Field(Component component, string name)
         {
             return component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(component);
+        }
+
+        private static void SetField(Component component, string name, object value)
+        {
+            component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
         }
 
         /// <summary>

@@ -5,16 +5,19 @@ namespace MyGame
 {
     /// <summary>
     /// Shop tab. It is opened with a boxed int page (0 featured, 1 lives, 2 diamonds, 3 coins),
-    /// shows that page's title and hosts the goods panel (AdvertiseShop), which buys through
-    /// Purchaser and credits what the store reports as bought.
+    /// shows that page's title and goods panel (AdvertiseShop), which buys through Purchaser and
+    /// credits what the store reports as bought.
     /// </summary>
     public class ShopForm : UGuiForm
     {
         [SerializeField]
         private Text m_PageTitle;
 
+        /// <summary>
+        /// One goods panel per page; only the open page's is shown, so only it credits purchases.
+        /// </summary>
         [SerializeField]
-        private AdvertiseShop m_AdvertiseShop;
+        private AdvertiseShop[] m_AdvertiseShops = new AdvertiseShop[4];
 
         private string m_PageName;
 
@@ -24,6 +27,10 @@ namespace MyGame
             int page = userData is int ? (int)userData : 0;
             m_PageName = GameEntry.Localization.GetString("ShopForm.Page" + page);
             m_PageTitle.text = m_PageName;
+            for (int i = 0; i < m_AdvertiseShops.Length; i++)
+            {
+                m_AdvertiseShops[i].gameObject.SetActive(i == page);
+            }
             GameEntry.Reporter.ShopShow(m_PageName);
 
             // Removed again in OnClose, so a closed shop reports nothing.

@@ -113,6 +113,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TimeRunningOutUnderAPurchaseOfferStillOffersTheSecondChance()
+        {
+            GameRun run = new GameRun(GameRun.NewDataPath());
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
+            SpinAndEnter(run);
+            run.Do("click AnswerForm/m_PropBoomBtn");
+            Assert.Equal("More Coins", run.Shown("AdvertiseForm", "m_TitleText"));
+            run.Do("wait 25");
+            Assert.Contains("m_TitleText: Another Chance", run.Screen);
+            run.Do("click AdvertiseForm/m_CancelBtn", "click AdvertiseForm/m_CancelBtn", "click AnswerForm/m_ContinueBtn");
+            Assert.Equal("Round 2", run.Shown(Menu, "m_TheirNodeData/" + Room + "/m_Round"));
+        }
+
+        [Fact]
         public void GiveUpAsksFirstAndClosesTheRoom()
         {
             GameRun run = new GameRun(GameRun.NewDataPath());

@@ -39,7 +39,7 @@ namespace Tests
         }
 
         [Fact]
-        public void RenameNeedsANewNonEmptyNameAndIsShownAndKeptAfterRestart()
+        public void RenameNeedsANewNonEmptyNameOrIsClosedAndIsShownAndKeptAfterRestart()
         {
             string data = GameRun.NewDataPath();
             GameRun run = new GameRun(data);
@@ -54,8 +54,12 @@ namespace Tests
             Assert.Null(run.Shown("EditNameForm", "m_EditNameConfirmBtn"));
             run.Do("type EditNameForm/m_EditNameInput " + name);
             Assert.Equal("(disabled)", run.Shown("EditNameForm", "m_EditNameConfirmBtn"));
+            // The close button leaves without renaming.
+            run.Do("type EditNameForm/m_EditNameInput Quiz Master", "click EditNameForm/m_CloseBtn");
+            Assert.False(run.IsOpen("EditNameForm"));
+            Assert.Equal(name, run.Shown("PlayerForm", "m_PlayerName"));
 
-            run.Do("type EditNameForm/m_EditNameInput Quiz Master", "click EditNameForm/m_EditNameConfirmBtn");
+            run.Do("click PlayerForm/m_EditNameBtn", "type EditNameForm/m_EditNameInput Quiz Master", "click EditNameForm/m_EditNameConfirmBtn");
             Assert.False(run.IsOpen("EditNameForm"));
             Assert.Equal("Quiz Master", run.Shown("PlayerForm", "m_PlayerName"));
             run.Do("quit");

@@ -1,8 +1,6 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -120,21 +118,24 @@ namespace Tests
         }
 
         [Fact]
-        public void GuideShowsALaterStepAfterNextGuide()
+        public void GuideShowsEachStepAtItsButtonUntilItIsDone()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
-            // As a prefab holds it: a Guide for step 1 over its content, a child object.
-            dynamic guide = Activator.CreateInstance(run.GameType("Stubs", "UnityEngine.GameObject"), "Guide");
-            dynamic step = Activator.CreateInstance(run.GameType("Stubs", "UnityEngine.GameObject"), "Step");
-            step.transform.SetParent(guide.transform);
-            Type guideType = run.GameType("MyGame", "MyGame.Guide");
-            guideType.GetField("m_Index", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(guide.AddComponent(guideType), 1);
-            run.Do("wait 1");
-            Assert.False(step.activeInHierarchy);
-
-            // New Game moves the guide on (GameManager.NextGuide) to step 1.
+            string data = GameRun.NewDataPath();
+            GameRun run = new GameRun(data);
+            Assert.Equal("Tap here", run.Shown("MainMenuForm", "m_NewGameBtn/Guide/Hint"));
             run.Do("click MainMenuForm/m_NewGameBtn");
-            Assert.True(step.activeInHierarchy);
+            Assert.Equal("Tap here", run.Shown("SelectModeForm", "m_EnterGameBtn/Guide/Hint"));
+            run.Do("click SelectModeForm/m_EnterGameBtn");
+            Assert.Equal("Tap here", run.Shown("ClassicModeForm", "m_PointerBtn/Guide/Hint"));
+            // With this seed the wheel lands on a subject (Science), whose panel shows the last step.
+            run.Call("Stubs", "GameFramework.Utility+Random", "SetSeed", 1);
+            run.Do("click ClassicModeForm/m_PointerBtn");
+            Assert.Null(run.Shown("ClassicModeForm", "m_PointerBtn/Guide/Hint"));
+            Assert.Equal("Tap here", run.Shown("ClassicModeForm", "m_ShowCharacter/m_EnterGameBtn/Guide/Hint"));
+            run.Do("click ClassicModeForm/m_ShowCharacter/m_EnterGameBtn", "quit");
+
+            run = new GameRun(data);
+            Assert.DoesNotContain("Guide/Hint", run.Screen);
         }
     }
 }
