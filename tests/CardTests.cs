@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class CardTests
+    public class CardTests : GameTest
     {
         private const string Slots = "m_CollectCardData/m_Root/";
         private const string Series = "m_CardSeriesContent/m_CardSeriesItemTmp";
@@ -21,7 +21,7 @@ namespace Tests
         [Fact]
         public void ACardDrawnForADiamondFillsTheClickedSlotAndPaysItsOutputWhenItsTimerRunsOut()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             new GameRun(data).Do("quit");
             GameRun.EditSave(data, "Answer.PlayerInfo0", "\"Dimand\":0", "\"Dimand\":2");
             GameRun run = new GameRun(data);
@@ -64,7 +64,7 @@ namespace Tests
         [Fact]
         public void ReplacePutsAnOwnedCardOutsideTheSlotsInTheSlotAndSlotsAndCardsAreKeptAfterRestart()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             new GameRun(data).Do("quit");
             GameRun.EditSave(data, "Answer.PlayerInfo0", "\"Dimand\":0", "\"Dimand\":2");
             GameRun run = new GameRun(data);
@@ -108,7 +108,7 @@ namespace Tests
         [Fact]
         public void ADrawWithoutADiamondOrWithoutAnUnownedCardSpendsNothing()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             run.Do("click MainMenuForm/m_MoreCardsBtn", "click CardShopForm/m_BuyBtn");
             Assert.Equal("More Diamonds", run.Shown("AdvertiseForm", "m_TitleText"));

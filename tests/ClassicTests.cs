@@ -1,11 +1,9 @@
-using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
 {
-    public class ClassicTests
+    public class ClassicTests : GameTest
     {
         private const string Menu = "MainMenuForm";
         private const string Room = "m_Root/Room - 0";
@@ -13,7 +11,7 @@ namespace Tests
         [Fact]
         public void StartSpendsALifeAndWithNoneLeftTheRewardedAdGivesTheOneItSpends()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             Assert.Equal("3", run.Shown(Menu, "m_LifeText"));
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
@@ -40,7 +38,7 @@ namespace Tests
         [Fact]
         public void AChallengeStartAlsoStartsTheLifeRefill()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             new GameRun(data).Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_ModeGroup[1]", "click SelectModeForm/m_EnterGameBtn", "quit");
             GameRun run = new GameRun(data);
             Assert.Equal("2", run.Shown(Menu, "m_LifeText"));
@@ -50,21 +48,20 @@ namespace Tests
         [Fact]
         public void RightAnswerEarnsAStarAndTheRoomIsListedAgainAfterRestart()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
-            string subject = SpinAndEnter(run);
+            // With this seed the wheel lands on a subject (Science): a right answer earns a star.
+            run.Seed(1);
+            Assert.Equal("Science", SpinAndEnter(run));
             run.Answer(true);
             Assert.True(run.IsOpen("ClassicModeForm"));
             Assert.False(run.IsOpen("AnswerForm"));
             Assert.Equal("Round 1/25", run.Shown("ClassicModeForm", "m_Round"));
-            // A subject landing earns a star; a Random landing lets the player pick the first
-            // subject not yet held (Geography) and collects it, so its toggle goes.
-            Assert.Equal(subject == null, run.Shown("ClassicModeForm", "m_CollectToggles[0]") == null);
             run.Do("click ClassicModeForm/m_BackBtn");
-            Assert.Equal(subject == null ? "1 - 0" : "0 - 0", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Score"));
+            Assert.Equal("0 - 0", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Score"));
             run.Do("quit");
-            Assert.Matches(subject == null ? "\"ClassicModeCurStarNum.{2}0" : "\"ClassicModeCurStarNum.{2}1", SavedRooms(data));
+            Assert.Contains("\"ClassicModeCurStarNum\":1", SavedRooms(data));
 
             run = new GameRun(data);
             Assert.Equal("Round 1", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Round"));
@@ -74,10 +71,10 @@ namespace Tests
         }
 
         [Fact]
-        public void WrongAnswerWaitsForTheOpponentWhoseTurnHandsPlayBack()
+        public void WrongAnswerWaitsForTheOpponentWhoseRightAnswersEarnStarsAndWhoHandsPlayBack()
         {
-            string data = GameRun.NewDataPath();
-            GameRun run = new GameRun(data);
+            string data = NewDataPath();
+            GameRun run = new GameRun(data, null, 1);
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
             SpinAndEnter(run);
             run.Answer(false);
@@ -89,18 +86,37 @@ namespace Tests
             run.Do("click ClassicModeForm/m_BackBtn", "quit");
 
             // The opponent's deadline has passed: its turn runs at the restart and moves the room
-            // on the open menu.
-            run = Restart(data, "AnswerTime");
+            // on the open menu. With this seed it answers two stars right, then one wrong.
+            run = Restart(data, "AnswerTime", "0", 20);
             Assert.Equal("Round 3", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Round"));
             run.Do("click MainMenuForm/m_YourNodeData/" + Room);
             Assert.Null(run.Shown("ClassicModeForm", "m_PointerBtn"));
             Assert.Equal("Round 3/25", run.Shown("ClassicModeForm", "m_Round"));
+            run.Do("quit");
+            Assert.Contains("\"CurStarNum\":2", SavedRooms(data));
+        }
+
+        [Fact]
+        public void OpponentsRandomPickTakesACharacterWithAQuestionOfASubject()
+        {
+            string data = NewDataPath();
+            GameRun run = new GameRun(data, null, 1);
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
+            SpinAndEnter(run);
+            run.Answer(false);
+            run.Do("click AdvertiseForm/m_CancelBtn", "click AnswerForm/m_ContinueBtn", "quit");
+            // With this seed the opponent's wheel lands on Random and it answers right.
+            run = Restart(data, "AnswerTime", "0", 6);
+            Assert.DoesNotContain("[error]", run.Screen);
+            Assert.Equal("Round 3", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Round"));
+            run.Do("quit");
+            Assert.Contains("\"OpponentCollect\":[0,0,0,1,0,0]", SavedRooms(data));
         }
 
         [Fact]
         public void AThirdCharacterInTheFirstRoundHandsTheTurnToTheOpponent()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             new GameRun(data).Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_BackBtn", "quit");
             // Two characters held and a full crown whose character is chosen.
             GameRun.EditSave(data, "Answer.SavaRoomList", @"(PlayerCollect\W+)[\d,]+", "${1}1,1,0,0,0,0");
@@ -115,7 +131,7 @@ namespace Tests
         [Fact]
         public void TimeRunningOutUnderAPurchaseOfferStillOffersTheSecondChance()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
             SpinAndEnter(run);
             run.Do("click AnswerForm/m_PropBoomBtn");
@@ -129,7 +145,7 @@ namespace Tests
         [Fact]
         public void GiveUpAsksFirstAndClosesTheRoom()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_GiveupBtn");
             Assert.Equal("Do you really want to give up this game?", run.Shown("DialogForm", "m_MessageText"));
             run.Do("click DialogForm/m_CancelBtn");
@@ -143,17 +159,19 @@ namespace Tests
         [Fact]
         public void LastRoundSettlesTheMatchAndPaysTheAchievements()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_BackBtn", "quit");
             // The rounds have run out (a player would need 25 turns to get here).
             run = Restart(data, "Round", "26");
             run.Do("click MainMenuForm/m_YourNodeData/" + Room);
+            // With this seed the wheel lands on Random: the right answer takes a character.
+            run.Seed(6);
             SpinAndEnter(run);
             run.Answer(true);
-            // One right answer against none: a win.
+            // One character against none: a win.
             Assert.Equal("Game Over", run.Shown("SettlementForm", "m_ClassicWinOrLose"));
-            Assert.Matches("^[01]-0$", run.Shown("SettlementForm", "m_ClassicScore"));
+            Assert.Equal("1-0", run.Shown("SettlementForm", "m_ClassicScore"));
             run.Do("click SettlementForm/m_ClassicCloseBtn");
             Assert.Equal("Game over", run.Shown(Menu, "m_EndNodeData/" + Room + "/m_Round"));
             // First Victory (100) and Regular Player (200).
@@ -163,7 +181,7 @@ namespace Tests
         [Fact]
         public void OpponentSettlesItsOwnRoomWhileNoRoomIsOpen()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
             SpinAndEnter(run);
@@ -178,8 +196,8 @@ namespace Tests
         [Fact]
         public void ChallengeOfTwelveTimedQuestionsIsSettledAfterTheOpponentsTurn()
         {
-            string data = GameRun.NewDataPath();
-            GameRun run = new GameRun(data);
+            string data = NewDataPath();
+            GameRun run = new GameRun(data, null, 1);
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_ModeGroup[1]", "click SelectModeForm/m_EnterGameBtn");
             Assert.Equal("300", run.Shown("ChallengeModeForm", "m_CoinText"));
             run.Do("click ChallengeModeForm/m_NewGameBtn");
@@ -201,49 +219,15 @@ namespace Tests
             int coins = int.Parse(run.Shown(Menu, "m_CoinText"));
             run.Do("quit");
 
-            // The opponent answers its twelve at the restart; it can't reach 11 but by a freak.
-            run = Restart(data, "AnswerTime");
+            // The opponent answers its twelve at the restart; with this seed it gets 2 right.
+            run = Restart(data, "AnswerTime", "0", 1);
             Assert.Equal("Game over", run.Shown(Menu, "m_EndNodeData/" + Room + "/m_Round"));
+            Assert.Equal("11 - 2", run.Shown(Menu, "m_EndNodeData/" + Room + "/m_Score"));
             Assert.Equal((coins + 300).ToString(), run.Shown(Menu, "m_CoinText"));
             run.Do("click MainMenuForm/m_EndNodeData/" + Room);
             Assert.Equal("Game Over", run.Shown("SettlementForm", "m_ChallengeWinOrLose"));
             Assert.Equal("11/12", run.Shown("SettlementForm", "m_ChallengeRoundTime"));
             Assert.Equal("11", run.Shown("SettlementForm", "m_ChallengePlayerCorrectNum"));
-        }
-
-        [Fact]
-        public void OpponentTurnsEarnStarsPickCharactersAndAlwaysHandPlayBack()
-        {
-            GameRun run = new GameRun(GameRun.NewDataPath());
-            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
-            dynamic room = ((dynamic)run.GameType("MyGame", "MyGame.GameEntry").GetProperty("GM").GetValue(null)).CurRoom;
-            Type state = run.GameType("MyGame", "MyGame.RoomStateType");
-            Type select = run.GameType("MyGame", "MyGame.GameSelectCharacterType");
-            bool starKept = false;
-            bool randomPick = false;
-            // One opponent turn each: the player's turn ends, the opponent's deadline is due, the
-            // room is back at round 2 with no stars and no characters held by the opponent.
-            for (int turn = 0; turn < 400 && !(starKept && randomPick); turn++)
-            {
-                room.SelectOrSteal((dynamic)Enum.Parse(select, "None"));
-                room.SetRoomState((dynamic)Enum.Parse(state, "WaitingCompetr"));
-                string json = Regex.Replace((string)room.ToJson(), @"(AnswerTime\D+)\d+", "${1}0");
-                json = Regex.Replace(json, @"(\WCurStarNum\D+)\d+", "${1}0");
-                json = Regex.Replace(json, @"(Round\D+)\d+", "${1}2");
-                json = Regex.Replace(json, @"(OpponentCollect\D+)[\d,]+", "${1}0,0,0,0,0,0");
-                room.FromDict(json);
-                room.UpdateRoom();
-                Assert.Equal("UnderWay", room.CurRoomState.ToString());
-                json = room.ToJson();
-                int stars = int.Parse(Regex.Match(json, @"\WCurStarNum\D+(\d+)").Groups[1].Value);
-                // Right answers in the star state then a wrong one: stars kept, play handed back.
-                starKept |= stars > 0 && room.GameSelectCharacterType.ToString() == "None";
-                // A wrong answer after a Random (6) pick below three stars leaves the pick standing.
-                randomPick |= stars < 3 && room.GameSelectCharacterType.ToString() == "ChooseCharacter";
-            }
-            Assert.True(starKept);
-            Assert.True(randomPick);
-            Assert.DoesNotContain("Question is null", run.Do("show"));
         }
 
         /// <summary>
@@ -261,12 +245,12 @@ namespace Tests
 
         /// <summary>
         /// Sets a number inside the saved rooms (the opponent's deadline "AnswerTime" by default
-        /// into the past) and starts the game again.
+        /// into the past) and starts the game again, seeded if a seed is given.
         /// </summary>
-        private static GameRun Restart(string data, string key, string value = "0")
+        private static GameRun Restart(string data, string key, string value = "0", int? seed = null)
         {
             GameRun.EditSave(data, "Answer.SavaRoomList", "(" + key + @"\D+)\d+", "${1}" + value);
-            return new GameRun(data);
+            return new GameRun(data, null, seed);
         }
 
         private static string SavedRooms(string data)

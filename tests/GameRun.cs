@@ -19,10 +19,15 @@ namespace Tests
         private readonly Assembly m_Host;
         private readonly object m_Game;
 
-        public GameRun(string dataPath, string serverUrl = null)
+        /// <param name="seed">Seeds the game's random numbers (Unity's and the framework's) before it starts.</param>
+        public GameRun(string dataPath, string serverUrl = null, int? seed = null)
         {
             GameContext context = new GameContext();
             m_Host = context.LoadFromAssemblyName(new AssemblyName("host"));
+            if (seed != null)
+            {
+                Seed(seed.Value);
+            }
             m_Game = Activator.CreateInstance(m_Host.GetType("Host.HostGame"), dataPath, serverUrl);
             Screen = (string)m_Game.GetType().GetMethod("Start").Invoke(m_Game, null);
         }
@@ -32,9 +37,13 @@ namespace Tests
         /// </summary>
         public string Screen { get; private set; }
 
-        public static string NewDataPath()
+        /// <summary>
+        /// Seeds the game's random numbers: Unity's and the framework's.
+        /// </summary>
+        public void Seed(int seed)
         {
-            return Directory.CreateTempSubdirectory("game-test").FullName;
+            Call("Stubs", "UnityEngine.Random", "InitState", seed);
+            Call("Stubs", "GameFramework.Utility+Random", "SetSeed", seed);
         }
 
         public string Do(params string[] commands)
@@ -120,6 +129,26 @@ namespace Tests
             {
                 return s_GameAssemblies.Contains(assemblyName.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, assemblyName.Name + ".dll")) : null;
             }
+        }
+    }
+
+    /// <summary>
+    /// Base of the test classes: the folders of saved settings a test makes are removed after it.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        private readonly List<string> m_DataPaths = new List<string>();
+
+        protected string NewDataPath()
+        {
+            string path = Directory.CreateTempSubdirectory("game-test").FullName;
+            m_DataPaths.Add(path);
+            return path;
+        }
+
+        public void Dispose()
+        {
+            m_DataPaths.ForEach(path => Directory.Delete(path, true));
         }
     }
 }

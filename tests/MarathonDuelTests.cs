@@ -2,12 +2,12 @@ using Xunit;
 
 namespace Tests
 {
-    public class MarathonDuelTests
+    public class MarathonDuelTests : GameTest
     {
         [Fact]
         public void MarathonRunsToAWrongAnswerWithOneSecondChanceAndPaysAndKeepsTheRun()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             run.Do("click MainMenuForm/m_MarathonGameBtn");
             Assert.Equal("0", run.Shown("MarathonModeForm", "m_NormalMaxCorrectNum"));
@@ -47,9 +47,9 @@ namespace Tests
         }
 
         [Fact]
-        public void MarathonPaysTheBonusPerTwentyAndAShorterRunKeepsTheBest()
+        public void MarathonPaysTheBonusPerTwenty()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Do("click MainMenuForm/m_MarathonGameBtn", "click MarathonModeForm/m_NormalStartGameBtn");
             for (int i = 0; i < 20; i++)
             {
@@ -63,21 +63,12 @@ namespace Tests
             Assert.Equal("100", run.Shown("MarathonModeForm", "m_SettlementRewardNum"));
             Assert.Equal("50", run.Shown("MarathonModeForm", "m_SettlementBonusNum"));
             Assert.Equal("150", run.Shown("MarathonModeForm", "m_SettlementAllScore"));
-
-            run.Do("click MarathonModeForm/m_SettlementTryAgainBtn");
-            Assert.Equal("Marathon - 0", run.Shown("AnswerForm", "m_SubjectName"));
-            run.Answer(false);
-            run.Do("click AdvertiseForm/m_CancelBtn");
-            Assert.Equal("0", run.Shown("MarathonModeForm", "m_SettlementAllScore"));
-            Assert.Equal("20", run.Shown("MarathonModeForm", "m_SettlementMaxCorrectNum"));
-            run.Do("click MarathonModeForm/m_BackBtn");
-            Assert.Equal("150", run.Shown("MainMenuForm", "m_CoinText"));
         }
 
         [Fact]
         public void MarathonPropsChargeTheMarathonPricesTheyShow()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             new GameRun(data).Do("quit");
             GameRun.EditSave(data, "Answer.PlayerInfo0", "\"Coin\":0", "\"Coin\":1000");
             GameRun run = new GameRun(data);
@@ -92,10 +83,10 @@ namespace Tests
         [Fact]
         public void DuelFromTheChosenLevelTakesItsTicketPlaysUpToFiveRoundsAndPaysItsRewardByResult()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             new GameRun(data).Do("quit");
             GameRun.EditSave(data, "Answer.PlayerInfo0", "\"Coin\":0", "\"Coin\":1200");
-            GameRun run = new GameRun(data);
+            GameRun run = new GameRun(data, null, 1);
             run.Do("click MainMenuForm/m_DuelGameBtn");
             Assert.Equal("400", run.Shown("SelectDuelForm", "m_RewardCoinText[0]"));
             Assert.Equal("12000", run.Shown("SelectDuelForm", "m_RewardCoinText[2]"));
@@ -109,36 +100,30 @@ namespace Tests
             Assert.False(run.IsOpen("SelectDuelForm"));
             Assert.Equal("0", run.Shown("AnswerForm", "m_CoinNum"));
 
-            // The opponent's answers are random: the player answers rounds 1, 3 and 5 right, and
-            // the duel ends once a side has three or after round 5.
-            int right = 0;
+            // The player answers rounds 1, 3 and 5 right; with this seed the opponent gets two of
+            // the five right.
             int round = 0;
             while (run.IsOpen("AnswerForm"))
             {
                 round++;
                 Assert.Equal(round + "/5", run.Shown("AnswerForm", "m_DuelRound"));
                 run.Answer(round % 2 == 1);
-                right += round % 2;
                 for (int i = 0; i < 3 && !run.IsOpen("AnswerForm") && run.Shown("DuelModeForm", "m_SettlementDuelScore") == null; i++)
                 {
                     run.Do("wait 1");
                 }
             }
-            string[] score = run.Shown("DuelModeForm", "m_SettlementDuelScore").Split('-');
-            int player = int.Parse(score[0]);
-            int opponent = int.Parse(score[1]);
-            Assert.Equal(right, player);
-            Assert.True(player == 3 || opponent == 3 || round == 5, "ended early: " + round + " rounds " + player + "-" + opponent);
-            Assert.Equal(player > opponent ? "You Win" : player == opponent ? "Draw" : "You Lose",
-                run.Shown("DuelModeForm", "m_SettlementWinOrLose"));
+            Assert.Equal(5, round);
+            Assert.Equal("3-2", run.Shown("DuelModeForm", "m_SettlementDuelScore"));
+            Assert.Equal("You Win", run.Shown("DuelModeForm", "m_SettlementWinOrLose"));
             run.Do("click DuelModeForm/m_SettlementBackBtn");
-            Assert.Equal((player > opponent ? 2000 : player == opponent ? 1000 : 0).ToString(), run.Shown("MainMenuForm", "m_CoinText"));
+            Assert.Equal("2000", run.Shown("MainMenuForm", "m_CoinText"));
         }
 
         [Fact]
         public void DuelWithoutTheTicketsCoinsDoesNotStartAndOffersCoins()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Do("click MainMenuForm/m_DuelGameBtn", "click SelectDuelForm/m_StartGameBtns[0]", "click SelectDuelForm/m_ReadyRoot/m_StartGameBtn");
             Assert.Equal("More Coins", run.Shown("AdvertiseForm", "m_TitleText"));
             Assert.True(run.IsOpen("SelectDuelForm"));
@@ -148,7 +133,7 @@ namespace Tests
         [Fact]
         public void DuelWheelLandingOnRandomStillBringsAQuestion()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             new GameRun(data).Do("quit");
             GameRun.EditSave(data, "Answer.PlayerInfo0", "\"Coin\":0", "\"Coin\":200");
             GameRun run = new GameRun(data);

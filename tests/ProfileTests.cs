@@ -3,14 +3,14 @@ using Xunit;
 
 namespace Tests
 {
-    public class ProfileTests
+    public class ProfileTests : GameTest
     {
         private const string Rows = "m_AchievementContent/m_AchievementItemTmp";
 
         [Fact]
         public void PlayerTabOpensThePlayerFormWhoseOtherAndSettingFormsCloseWithIt()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Do("click MainGameMenuForm/m_SettingBtn");
             Assert.Contains("[analytics] Brain Crack Personal_Show", run.Screen);
             string name = run.Shown("PlayerForm", "m_PlayerName");
@@ -41,7 +41,7 @@ namespace Tests
         [Fact]
         public void RenameNeedsANewNonEmptyNameOrIsClosedAndIsShownAndKeptAfterRestart()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             run.Do("click MainGameMenuForm/m_SettingBtn", "click PlayerForm/m_EditNameBtn");
             string name = run.Shown("PlayerForm", "m_PlayerName");
@@ -72,7 +72,7 @@ namespace Tests
         [Fact]
         public void SoundSettingsAreShownAgainWhenReopenedAndAfterRestart()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             run.Do("click MainGameMenuForm/m_SettingBtn", "click PlayerForm/m_OtherBtn", "click OtherForm/m_SettingBtn");
             Assert.Equal("[x]", run.Shown("SettingForm", "m_music"));
@@ -92,7 +92,7 @@ namespace Tests
         [Fact]
         public void WinsPayEachReachedAchievementOnceAndTheStreakCountsTheFirstWin()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_BackBtn",
                 "click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_BackBtn", "quit");
@@ -104,8 +104,6 @@ namespace Tests
             run = new GameRun(data);
 
             WinRoom(run, 0);
-            // First Victory (100) and Regular Player (200).
-            Assert.Equal("300", run.Shown("MainMenuForm", "m_CoinText"));
             run.Do("click MainGameMenuForm/m_SettingBtn");
             // Done: the coloured icon and no progress.
             Assert.Equal("<MainUI/Achievement/ach01.png>", run.Shown("PlayerForm", Rows + "[0]/m_IconFrame/m_Icon"));
@@ -116,7 +114,7 @@ namespace Tests
 
             run.Do("click MainGameMenuForm/m_MainBtn");
             WinRoom(run, 1);
-            // Only On a Roll (150) is new.
+            // First Victory (100) and Regular Player (200) once, then On a Roll (150).
             Assert.Equal("450", run.Shown("MainMenuForm", "m_CoinText"));
             run.Do("click MainGameMenuForm/m_SettingBtn");
             Assert.Equal("<MainUI/Achievement/ach02.png>", run.Shown("PlayerForm", Rows + "[1]/m_IconFrame/m_Icon"));

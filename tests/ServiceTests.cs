@@ -5,12 +5,12 @@ using Xunit;
 
 namespace Tests
 {
-    public class ServiceTests
+    public class ServiceTests : GameTest
     {
         [Fact]
         public void ProfilePostsReachTheServerStandIn()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             // A new profile is posted one field at a time, the name first.
             Assert.Matches(@"\[server\] POST /PostName \{""name"":""\w+\.\w+""\}", run.Screen);
             foreach (string post in new[] { "/PostHeadwear {\"headwear\":0}", "/PostScore {\"score\":0}", "/PostAccuracy {\"accuracy\":0.0}", "/PostHead {\"head\":" })
@@ -26,7 +26,7 @@ namespace Tests
         [Fact]
         public void LoginPostReachesTheServerStandInAndItsReplyClosesTheConnectForm()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             dynamic login = Activator.CreateInstance(run.GameType("MyGame", "MyGame.LoginData"));
             login.SetValue("quiz", "secret");
             dynamic server = Activator.CreateInstance(run.GameType("MyGame", "MyGame.LoginServer"), (object)login);
@@ -43,7 +43,7 @@ namespace Tests
             // request times out after 10 s and is sent again).
             TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
             silent.Start();
-            GameRun run = new GameRun(GameRun.NewDataPath(), "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/");
+            GameRun run = new GameRun(NewDataPath(), "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/");
             Assert.True(run.IsOpen("ConnectForm"));
             Assert.False(run.IsOpen("DialogForm"));
 
@@ -61,7 +61,7 @@ namespace Tests
         [Fact]
         public void RewardedAdsGrantAClassicRespinAndASecondQuestion()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn", "click ClassicModeForm/m_PointerBtn");
             // The again-chance is offered on the character panel of a subject landing.
             for (int spin = 0; spin < 20 && run.Shown("ClassicModeForm", "m_ShowCharacter/m_Tilet") == null; spin++)
@@ -87,7 +87,7 @@ namespace Tests
         [Fact]
         public void AnalyticsEventsAreSentThroughTheSdk()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             Assert.Contains("[analytics] init ", run.Screen);
             Assert.Contains("[analytics] activation", run.Screen);
             Assert.Contains("[analytics] Brain Crack Home_Show", run.Screen);
@@ -98,7 +98,7 @@ namespace Tests
         [Fact]
         public void LivesComeBackOneEvery30MinutesAlsoForTheTimeAway()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             new GameRun(data).Do("quit");
             // No life left, the refill started 65 minutes ago.
             GameRun.EditSave(data, "Answer.PlayerInfo0", "\"Life\":3", "\"Life\":0");
@@ -120,7 +120,7 @@ namespace Tests
         [Fact]
         public void GuideShowsEachStepAtItsButtonUntilItIsDone()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             Assert.Equal("Tap here", run.Shown("MainMenuForm", "m_NewGameBtn/Guide/Hint"));
             run.Do("click MainMenuForm/m_NewGameBtn");

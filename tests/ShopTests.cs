@@ -2,12 +2,12 @@ using Xunit;
 
 namespace Tests
 {
-    public class ShopTests
+    public class ShopTests : GameTest
     {
         [Fact]
         public void ShopOpensAtThePageItsCallerAsksFor()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Do("click MainGameMenuForm/m_ShopBtn");
             Assert.Equal("Featured", run.Shown("ShopForm", "m_PageTitle"));
             Assert.Contains("[analytics] Brain Crack Shop_Show Featured", run.Screen);
@@ -37,7 +37,7 @@ namespace Tests
         [Fact]
         public void PurchasesTheStoreRefusesCreditNothing()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Do("click MainGameMenuForm/m_ShopBtn", "click ShopForm/m_AdvertiseShops[0]/m_Item1");
             Assert.Contains("[store] purchase coins_1000 declined", run.Screen);
             run.Do("click ShopForm/m_AdvertiseShops[0]/m_Item2", "click ShopForm/m_AdvertiseShops[0]/m_Item3");
@@ -51,7 +51,7 @@ namespace Tests
         [Fact]
         public void PurchasesThePaidStoreReportsCreditTheirGoods()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             // The store stand-in of this run is paid from now on.
             run.Call("Stubs", "UnityEngine.Purchasing.StandInStore", "ApprovePurchases");
             run.Do("click MainGameMenuForm/m_ShopBtn", "click ShopForm/m_AdvertiseShops[0]/m_Item1");
@@ -66,7 +66,7 @@ namespace Tests
         [Fact]
         public void APurchaseOfferSellsItsKindsGoodsAndConfirmShowsThePurchase()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Call("Stubs", "UnityEngine.Purchasing.StandInStore", "ApprovePurchases");
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_ModeGroup[1]", "click SelectModeForm/m_EnterGameBtn",
                 "click ChallengeModeForm/m_NewGameBtn", "click AnswerForm/m_PropBoomBtn");
@@ -79,7 +79,7 @@ namespace Tests
         [Fact]
         public void RankTabShowsThePlayersScoreAndAccuracy()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Do("click MainGameMenuForm/m_RankBtn");
             string name = run.Shown("RankForm", "m_PlayerName");
             Assert.Equal("Score: 0", run.Shown("RankForm", "m_PlayerScore"));
@@ -98,7 +98,7 @@ namespace Tests
         [Fact]
         public void PropsThePlayerCannotPayForOfferMoreInAdvertiseForm()
         {
-            GameRun run = new GameRun(GameRun.NewDataPath());
+            GameRun run = new GameRun(NewDataPath());
             run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_ModeGroup[1]", "click SelectModeForm/m_EnterGameBtn",
                 "click ChallengeModeForm/m_NewGameBtn");
             Assert.Equal("0", run.Shown("AnswerForm", "m_CoinNum"));

@@ -3,12 +3,12 @@ using Xunit;
 
 namespace Tests
 {
-    public class StartTests
+    public class StartTests : GameTest
     {
         [Fact]
         public void StartShowsTheMainMenuAndKeepsTheGeneratedNameAfterRestart()
         {
-            string data = GameRun.NewDataPath();
+            string data = NewDataPath();
             GameRun run = new GameRun(data);
             Assert.True(run.IsOpen("MainGameMenuForm"));
             Assert.Equal("3", run.Shown("MainMenuForm", "m_LifeText"));
