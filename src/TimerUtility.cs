@@ -4,8 +4,8 @@ using GameFramework;
 namespace MyGame
 {
     /// <summary>
-    /// Countdown advanced by Update. When the time left reaches zero it calls tick once, and
-    /// starts over from the full time if it loops; otherwise it stops.
+    /// Countdown advanced by Update. When the time left reaches zero it calls tick once and stops
+    /// (the constructor's loop flag is not used: every caller passes false).
     /// </summary>
     public class TimerUtility
     {
@@ -16,14 +16,12 @@ namespace MyGame
 
         private float m_Time;
         private float m_CurTime;
-        private bool m_Loop;
         private bool m_IsRunning;
 
         public TimerUtility(float time, bool loop)
         {
             m_Time = time;
             m_CurTime = time;
-            m_Loop = loop;
             m_IsRunning = false;
         }
 
@@ -58,15 +56,8 @@ namespace MyGame
                 return;
             }
 
-            if (m_Loop)
-            {
-                m_CurTime = m_Time;
-            }
-            else
-            {
-                m_CurTime = 0f;
-                m_IsRunning = false;
-            }
+            m_CurTime = 0f;
+            m_IsRunning = false;
 
             if (tick != null)
             {

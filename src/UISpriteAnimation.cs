@@ -5,15 +5,12 @@ namespace MyGame
 {
     /// <summary>
     /// Plays a sprite sequence on the Image of its object at m_FrameRate frames a second, once
-    /// (stopping on the last frame) or, with m_Loop, over and over.
+    /// (stopping on the last frame).
     /// </summary>
     public class UISpriteAnimation : MonoBehaviour
     {
         [SerializeField]
         private int m_FrameRate = 20;
-
-        [SerializeField]
-        private bool m_Loop = false;
 
         private Image m_Image;
         private Sprite[] m_Sprites;
@@ -54,15 +51,8 @@ namespace MyGame
             int frameIndex = (int)(m_PlayTime * m_FrameRate);
             if (frameIndex >= m_Sprites.Length)
             {
-                if (m_Loop)
-                {
-                    frameIndex %= m_Sprites.Length;
-                }
-                else
-                {
-                    frameIndex = m_Sprites.Length - 1;
-                    m_IsPlaying = false;
-                }
+                frameIndex = m_Sprites.Length - 1;
+                m_IsPlaying = false;
             }
 
             if (frameIndex != m_FrameIndex)

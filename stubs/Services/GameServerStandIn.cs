@@ -10,13 +10,12 @@ using UnityEngine;
 namespace StandIns
 {
     /// <summary>
-    /// Listens on a free loopback port; keeps the last body posted to each path, logs "[server] {METHOD} /{path} {body}".
+    /// Listens on a free loopback port; logs "[server] {METHOD} /{path} {body}".
     /// </summary>
-    public class GameServerStandIn : IDisposable
+    public class GameServerStandIn
     {
         private const string Answer = "{\"code\":0}";
 
-        private readonly Dictionary<string, string> m_LastBodies = new Dictionary<string, string>();
         private TcpListener m_Listener;
         private Thread m_Thread;
 
@@ -42,11 +41,6 @@ namespace StandIns
             m_Listener.Stop();
             m_Thread.Join(2000);
             m_Listener = null;
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
 
         private void Serve(TcpListener listener)
@@ -117,10 +111,6 @@ namespace StandIns
             }
             string path = requestLine.Length > 1 ? requestLine[1].TrimStart('/') : string.Empty;
             string text = Encoding.UTF8.GetString(body);
-            lock (m_LastBodies)
-            {
-                m_LastBodies[path] = text;
-            }
             Debug.Log(("[server] " + requestLine[0] + " /" + path + " " + text).TrimEnd());
             Send(stream, "HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: " + Answer.Length + "\r\nConnection: close\r\n\r\n" + Answer);
         }

@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public static class Reporter
 {
-    private static bool s_Debug;
-
     public static void Init(string url, string appToken, string appId, string channel, string packageKey,
         string secretId, string secretKey, string eventToken, string extra)
     {
@@ -16,7 +14,6 @@ public static class Reporter
 
     public static void SetDebug(bool debug)
     {
-        s_Debug = debug;
     }
 
     public static void SendRealActiveEvent()

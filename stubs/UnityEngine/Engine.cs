@@ -40,14 +40,6 @@ namespace UnityEngine
 
         public static string PersistentDataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "save");
 
-        /// <summary>
-        /// The scene's root objects in creation order (prefab assets are not in the scene).
-        /// </summary>
-        public static IReadOnlyList<GameObject> Roots
-        {
-            get { return m_Roots.ToArray(); }
-        }
-
         internal static bool BuildingAsset
         {
             get { return m_AssetBuilds > 0; }

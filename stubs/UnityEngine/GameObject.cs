@@ -202,17 +202,6 @@ namespace UnityEngine
             return ActiveInTree ? FindInChildren<T>(this) : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            List<T> found = new List<T>();
-            if (includeInactive || ActiveInTree)
-            {
-                CollectInChildren(this, includeInactive, found);
-            }
-
-            return found.ToArray();
-        }
-
         private static T FindInChildren<T>(GameObject go)
         {
             T match = go.GetComponent<T>();
@@ -234,25 +223,6 @@ namespace UnityEngine
             }
 
             return default(T);
-        }
-
-        private static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> found)
-        {
-            foreach (Component component in go.m_Components)
-            {
-                if (component is T match)
-                {
-                    found.Add(match);
-                }
-            }
-
-            foreach (Transform child in go.m_Transform.Children)
-            {
-                if (includeInactive || child.gameObject.m_ActiveSelf)
-                {
-                    CollectInChildren(child.gameObject, includeInactive, found);
-                }
-            }
         }
     }
 }

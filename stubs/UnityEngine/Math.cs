@@ -189,31 +189,6 @@ namespace UnityEngine
             get { return new Color(1f, 1f, 1f, 1f); }
         }
 
-        public static Color black
-        {
-            get { return new Color(0f, 0f, 0f, 1f); }
-        }
-
-        public static Color clear
-        {
-            get { return new Color(0f, 0f, 0f, 0f); }
-        }
-
-        public static Color gray
-        {
-            get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-        }
-
-        public static Color red
-        {
-            get { return new Color(1f, 0f, 0f, 1f); }
-        }
-
-        public static Color green
-        {
-            get { return new Color(0f, 1f, 0f, 1f); }
-        }
-
         public override string ToString()
         {
             return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
@@ -254,29 +229,6 @@ namespace UnityEngine
         {
             return Clamp(value, 0f, 1f);
         }
-
-        /// <summary>
-        /// a + (b - a) * t with t clamped to 0..1.
-        /// </summary>
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
-        }
-
-        public static int RoundToInt(float f)
-        {
-            return (int)Math.Round(f);
-        }
-
-        public static int FloorToInt(float f)
-        {
-            return (int)Math.Floor(f);
-        }
     }
 
     /// <summary>
@@ -285,11 +237,6 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random m_Random = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            m_Random = new System.Random(seed);
-        }
 
         /// <summary>
         /// min inclusive, max exclusive; min when max is not above min.

@@ -5,8 +5,8 @@ using System.IO;
 namespace UnityEngine
 {
     /// <summary>
-    /// The clock of Engine.Step. There is no time scale, so scaled and unscaled times agree, and
-    /// realtimeSinceStartup is the game time too (a run does not depend on the wall clock).
+    /// The clock of Engine.Step. There is no time scale, so scaled and unscaled times agree (a run does
+    /// not depend on the wall clock).
     /// </summary>
     public static class Time
     {
@@ -17,21 +17,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime
         {
             get { return deltaTime; }
-        }
-
-        public static float time
-        {
-            get { return (float)m_Now; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)m_Now; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)m_Now; }
         }
 
         public static int frameCount { get; private set; }
@@ -88,11 +73,6 @@ namespace UnityEngine
                 Directory.CreateDirectory(Engine.PersistentDataPath);
                 return Engine.PersistentDataPath;
             }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
         }
 
         /// <summary>

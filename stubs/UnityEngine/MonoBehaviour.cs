@@ -54,19 +54,6 @@ namespace UnityEngine
             return Scheduler.Start(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == this)
-            {
-                routine.m_Done = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Scheduler.StopAll(this);
-        }
-
         /// <summary>
         /// Calls the parameterless method of that name (any accessibility) after time seconds of game time
         /// (at the earliest the next frame). As in Unity, deactivating the object does not cancel it; Destroy does.
@@ -74,11 +61,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Scheduler.Invoke(this, methodName, time);
-        }
-
-        public void CancelInvoke()
-        {
-            Scheduler.CancelInvoke(this);
         }
     }
 

@@ -2,16 +2,11 @@
 namespace GameFramework
 {
     /// <summary>
-    /// Log entry points of the framework. Debug and Info go to Debug.Log, Warning to Debug.LogWarning,
-    /// Error and Fatal to Debug.LogError.
+    /// Log entry points of the framework. Info goes to Debug.Log, Warning to Debug.LogWarning,
+    /// Error to Debug.LogError.
     /// </summary>
     public static class Log
     {
-        public static void Debug(string message)
-        {
-            global::UnityEngine.Debug.Log(message);
-        }
-
         public static void Info(string message)
         {
             global::UnityEngine.Debug.Log(message);
@@ -23,11 +18,6 @@ namespace GameFramework
         }
 
         public static void Error(string message)
-        {
-            global::UnityEngine.Debug.LogError(message);
-        }
-
-        public static void Fatal(string message)
         {
             global::UnityEngine.Debug.LogError(message);
         }

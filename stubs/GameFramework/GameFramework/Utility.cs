@@ -22,14 +22,6 @@ namespace GameFramework
             }
 
             /// <summary>
-            /// A number in [0, maxValue).
-            /// </summary>
-            public static int GetRandom(int maxValue)
-            {
-                return s_Random.Next(maxValue);
-            }
-
-            /// <summary>
             /// A number in [minValue, maxValue).
             /// </summary>
             public static int GetRandom(int minValue, int maxValue)

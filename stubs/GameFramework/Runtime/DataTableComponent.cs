@@ -16,11 +16,6 @@ namespace UnityGameFramework.Runtime
     {
         private readonly Dictionary<Type, object> m_DataTables = new Dictionary<Type, object>();
 
-        public bool HasDataTable<T>() where T : class, IDataRow
-        {
-            return m_DataTables.ContainsKey(typeof(T));
-        }
-
         /// <summary>
         /// The loaded table of rows T, or null when it was not loaded.
         /// </summary>

@@ -8,9 +8,8 @@ namespace UnityGameFramework.Runtime
 {
     /// <summary>
     /// Handlers subscribe by event id. Fire queues an event until this component's next Update, which
-    /// dispatches the events queued before it in order; FireNow dispatches at once. Each dispatch runs over a
-    /// copy of the handler list (handlers may subscribe and unsubscribe meanwhile) and then releases the event
-    /// to the ReferencePool.
+    /// dispatches the events queued before it in order. Each dispatch runs over a copy of the handler list
+    /// (handlers may subscribe and unsubscribe meanwhile) and then releases the event to the ReferencePool.
     /// </summary>
     public sealed class EventComponent : GameFrameworkComponent
     {
@@ -54,16 +53,6 @@ namespace UnityGameFramework.Runtime
             {
                 m_Events.Enqueue(new KeyValuePair<object, GameEventArgs>(sender, e));
             }
-        }
-
-        public void FireNow(object sender, GameEventArgs e)
-        {
-            if (e == null)
-            {
-                throw new GameFrameworkException("Event is invalid.");
-            }
-
-            HandleEvent(sender, e);
         }
 
         private void Update()

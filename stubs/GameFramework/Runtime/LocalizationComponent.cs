@@ -48,11 +48,6 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public bool HasRawString(string key)
-        {
-            return m_Dictionary.ContainsKey(key);
-        }
-
         /// <summary>
         /// The value of key, formatted with args when there are any; "&lt;NoKey&gt;key" when the key is missing,
         /// "&lt;Error&gt;key" when the value does not fit the arguments.

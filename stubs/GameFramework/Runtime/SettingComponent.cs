@@ -11,7 +11,7 @@ namespace UnityGameFramework.Runtime
 {
     /// <summary>
     /// Named settings, each stored as a string. Awake loads them from Settings.json under
-    /// Application.persistentDataPath; every Set and Remove writes the file again, so a restart finds them.
+    /// Application.persistentDataPath; every Set writes the file again, so a restart finds them.
     /// </summary>
     public sealed class SettingComponent : GameFrameworkComponent
     {
@@ -59,17 +59,6 @@ namespace UnityGameFramework.Runtime
         public bool HasSetting(string settingName)
         {
             return m_Settings.ContainsKey(settingName);
-        }
-
-        public bool RemoveSetting(string settingName)
-        {
-            if (!m_Settings.Remove(settingName))
-            {
-                return false;
-            }
-
-            Save();
-            return true;
         }
 
         public bool GetBool(string settingName, bool defaultValue = false)

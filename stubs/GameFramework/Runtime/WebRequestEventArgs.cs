@@ -1,13 +1,31 @@
-// Replacement for UnityGameFramework.Runtime's web request events (written from this project's calls): WebRequestSuccessEventArgs, WebRequestFailureEventArgs.
+// Replacement for UnityGameFramework.Runtime's web request events (written from this project's calls): WebRequestSuccessEventArgs, WebRequestFailureEventArgs and their shared base.
 using GameFramework;
 using GameFramework.Event;
 
 namespace UnityGameFramework.Runtime
 {
     /// <summary>
+    /// Stand-in only (the framework has no such class): what both web request events carry, the user data
+    /// the request was added with.
+    /// </summary>
+    public abstract class WebRequestEventArgs : GameEventArgs
+    {
+        public object UserData
+        {
+            get;
+            protected set;
+        }
+
+        public override void Clear()
+        {
+            UserData = null;
+        }
+    }
+
+    /// <summary>
     /// A web request got a 2xx answer.
     /// </summary>
-    public sealed class WebRequestSuccessEventArgs : GameEventArgs
+    public sealed class WebRequestSuccessEventArgs : WebRequestEventArgs
     {
         public static readonly int EventId = typeof(WebRequestSuccessEventArgs).GetHashCode();
         private byte[] m_WebResponseBytes = null;
@@ -20,24 +38,6 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public int SerialId
-        {
-            get;
-            private set;
-        }
-
-        public string WebRequestUri
-        {
-            get;
-            private set;
-        }
-
-        public object UserData
-        {
-            get;
-            private set;
-        }
-
         public byte[] GetWebResponseBytes()
         {
             return m_WebResponseBytes;
@@ -45,17 +45,13 @@ namespace UnityGameFramework.Runtime
 
         public override void Clear()
         {
-            SerialId = 0;
-            WebRequestUri = null;
-            UserData = null;
+            base.Clear();
             m_WebResponseBytes = null;
         }
 
-        internal static WebRequestSuccessEventArgs Create(int serialId, string webRequestUri, byte[] webResponseBytes, object userData)
+        internal static WebRequestSuccessEventArgs Create(byte[] webResponseBytes, object userData)
         {
             WebRequestSuccessEventArgs e = ReferencePool.Acquire<WebRequestSuccessEventArgs>();
-            e.SerialId = serialId;
-            e.WebRequestUri = webRequestUri;
             e.m_WebResponseBytes = webResponseBytes;
             e.UserData = userData;
             return e;
@@ -65,7 +61,7 @@ namespace UnityGameFramework.Runtime
     /// <summary>
     /// A web request failed: no answer, a timeout, or a status outside 2xx.
     /// </summary>
-    public sealed class WebRequestFailureEventArgs : GameEventArgs
+    public sealed class WebRequestFailureEventArgs : WebRequestEventArgs
     {
         public static readonly int EventId = typeof(WebRequestFailureEventArgs).GetHashCode();
 
@@ -77,44 +73,9 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public int SerialId
-        {
-            get;
-            private set;
-        }
-
-        public string WebRequestUri
-        {
-            get;
-            private set;
-        }
-
-        public string ErrorMessage
-        {
-            get;
-            private set;
-        }
-
-        public object UserData
-        {
-            get;
-            private set;
-        }
-
-        public override void Clear()
-        {
-            SerialId = 0;
-            WebRequestUri = null;
-            ErrorMessage = null;
-            UserData = null;
-        }
-
-        internal static WebRequestFailureEventArgs Create(int serialId, string webRequestUri, string errorMessage, object userData)
+        internal static WebRequestFailureEventArgs Create(object userData)
         {
             WebRequestFailureEventArgs e = ReferencePool.Acquire<WebRequestFailureEventArgs>();
-            e.SerialId = serialId;
-            e.WebRequestUri = webRequestUri;
-            e.ErrorMessage = errorMessage;
             e.UserData = userData;
             return e;
         }
