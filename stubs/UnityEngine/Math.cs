@@ -238,6 +238,11 @@ namespace UnityEngine
     {
         private static System.Random m_Random = new System.Random();
 
+        public static void InitState(int seed)
+        {
+            m_Random = new System.Random(seed);
+        }
+
         /// <summary>
         /// min inclusive, max exclusive; min when max is not above min.
         /// </summary>
