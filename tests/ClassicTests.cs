@@ -100,13 +100,9 @@ namespace Tests
         public void OpponentsRandomPickTakesACharacterWithAQuestionOfASubject()
         {
             string data = NewDataPath();
-            GameRun run = new GameRun(data, null, 1);
-            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
-            SpinAndEnter(run);
-            run.Answer(false);
-            run.Do("click AdvertiseForm/m_CancelBtn", "click AnswerForm/m_ContinueBtn", "quit");
+            EndTheTurnWithAWrongAnswer(data);
             // With this seed the opponent's wheel lands on Random and it answers right.
-            run = Restart(data, "AnswerTime", "0", 6);
+            GameRun run = Restart(data, "AnswerTime", "0", 6);
             Assert.DoesNotContain("[error]", run.Screen);
             Assert.Equal("Round 3", run.Shown(Menu, "m_YourNodeData/" + Room + "/m_Round"));
             run.Do("quit");
@@ -182,13 +178,9 @@ namespace Tests
         public void OpponentSettlesItsOwnRoomWhileNoRoomIsOpen()
         {
             string data = NewDataPath();
-            GameRun run = new GameRun(data);
-            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
-            SpinAndEnter(run);
-            run.Answer(false);
-            run.Do("click AdvertiseForm/m_CancelBtn", "click AnswerForm/m_ContinueBtn", "quit");
+            EndTheTurnWithAWrongAnswer(data);
             GameRun.EditSave(data, "Answer.SavaRoomList", @"(Round\D+)\d+", "${1}26");
-            run = Restart(data, "AnswerTime");
+            GameRun run = Restart(data, "AnswerTime");
             Assert.DoesNotContain("[error]", run.Screen);
             Assert.Equal("Game over", run.Shown(Menu, "m_EndNodeData/" + Room + "/m_Round"));
         }
@@ -241,6 +233,19 @@ namespace Tests
             run.Do(subject != null ? "click ClassicModeForm/m_ShowCharacter/m_EnterGameBtn" : "click ClassicModeForm/m_SelectEnterGameBtn");
             Assert.Equal(subject ?? "Geography", run.Shown("AnswerForm", "m_SubjectName"));
             return subject;
+        }
+
+        /// <summary>
+        /// A new classic room whose first turn ends with a wrong answer, handing it to the
+        /// opponent; then the game is ended.
+        /// </summary>
+        private static void EndTheTurnWithAWrongAnswer(string data)
+        {
+            GameRun run = new GameRun(data, null, 1);
+            run.Do("click MainMenuForm/m_NewGameBtn", "click SelectModeForm/m_EnterGameBtn");
+            SpinAndEnter(run);
+            run.Answer(false);
+            run.Do("click AdvertiseForm/m_CancelBtn", "click AnswerForm/m_ContinueBtn", "quit");
         }
 
         /// <summary>
