@@ -162,7 +162,8 @@ namespace MyGame
 
             TryLoadAds();
             // The ad close handlers are attached by method name after FadeTime, so renaming
-            // DelaySubscribeAds breaks this without a compile error. OnClose detaches them.
+            // DelaySubscribeAds breaks this without a compile error. OnClose cancels the call or
+            // detaches them.
             Invoke("DelaySubscribeAds", FadeTime);
         }
 
@@ -187,6 +188,7 @@ namespace MyGame
             // The ad events are reached through the type, so they are static. Handlers left
             // attached would keep driving this form after it closes. Removing one that was never
             // added does nothing.
+            CancelInvoke();
             NORDETRARewardsAds.onCloseHandler -= RewardAdOnShowFinish;
             NORDETRAInterstitialAds.onCloseHandler -= InterAdOnClose;
 

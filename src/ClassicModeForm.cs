@@ -187,7 +187,7 @@ namespace MyGame
             GameEntry.Reporter.ClassicShow();
 
             // Reward-ad close events are only handled once FadeTime has passed since opening.
-            // OnClose removes the handler again.
+            // OnClose cancels the delayed call or removes the handler again.
             Invoke("DelaySubscribeAds", FadeTime);
         }
 
@@ -202,6 +202,8 @@ namespace MyGame
         /// <param name="userData"></param>
         protected override void OnClose(object userData)
         {
+            // A close within FadeTime cancels the delayed subscription.
+            CancelInvoke();
             NORDETRARewardsAds.onCloseHandler -= RewardAdOnShowFinish;
             m_Turntable.UnSubCallback(OnFinishCallback);
             m_ShowCharacter.UnSubOnAgainChance(OnAgainChance);

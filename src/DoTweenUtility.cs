@@ -76,7 +76,7 @@ namespace MyGame
         /// <param name="duration">运行的时间，运行多久</param>
         public static void ImageFade(this Image image, float value = 1, float duration = 1)
         {
-            if (!image.transform.TweerActive())
+            if (!DOTween.IsTweening(image))
             {
                 image.DOFade(value, duration);//执行图片的透明度（值）只变化一次;
             }

@@ -28,9 +28,10 @@ namespace MyGame
         protected override void OnOpen(object userData)
         {
             base.OnOpen(userData);
-            // Changing the text fires onValueChanged. Because the value equals the current name,
-            // confirm stays disabled until the player edits it.
+            // Confirm stays disabled until the player edits the name. Setting an unchanged text
+            // fires no onValueChanged, so the check is made here too.
             m_EditNameInput.text = GameEntry.GM.PlayerInfo.PlayerName;
+            EditNameInputValueChanged(m_EditNameInput.text);
         }
 
         private void EditNameInputValueChanged(string val)

@@ -29,6 +29,8 @@ namespace MyGame
         #region SaveRoomList保存数据
         // 保存房间数据列表
         private const string SavaRoomListName = "Answer.SavaRoomList";
+        // Set by InitData; before it the room and card lists are still empty and are not saved.
+        private bool m_DataInited = false;
         #endregion
 
         #region 智慧通关
@@ -123,11 +125,14 @@ namespace MyGame
         // 销毁GameManager时保存数据
         protected void OnDestroy()
         {
-            // Every store is written here. On pause only the room list is saved, so the other data
-            // depends on this method running.
-            SaveAllRoomList();
-            SaveMainMenuCollectCards();
-            SaveGameAllCards();
+            // Every store is written here (rooms and cards once InitData has loaded them). On pause
+            // only the room list is saved, so the other data depends on this method running.
+            if (m_DataInited)
+            {
+                SaveAllRoomList();
+                SaveMainMenuCollectCards();
+                SaveGameAllCards();
+            }
             SaveAchievementDone();
             SaveGuide();
             SaveCollectedHeadwears();
@@ -144,6 +149,7 @@ namespace MyGame
             CardsCorrectionIntegrity();
             InitAllHeadwear();
             CompletePlayerInfo();
+            m_DataInited = true;
         }
 
         // 游戏暂停或退出FundPlay事件回调
@@ -151,7 +157,7 @@ namespace MyGame
         {
             // Only rooms are saved on pause. Cards, achievements, guide and headwear are written
             // in OnDestroy, when collected, or when the guide advances.
-            if (pause)
+            if (pause && m_DataInited)
             {
                 SaveAllRoomList();
             }

@@ -17,6 +17,8 @@ namespace MyGame
     public class HttpBase
     {
         protected int m_SerialId = -1;
+        // The request last sent; every HttpBase hears every web request event.
+        private int m_WebRequestSerialId = 0;
         protected int m_FailureCount = 0;
 
         public delegate void CallBack(string response, object userData);
@@ -66,12 +68,16 @@ namespace MyGame
         protected virtual void SendMsg(byte[] jsonData, object userData)
         {
             // Request address is GlobalData.Url followed by the event name.
-            GameEntry.WebRequest.AddWebRequest( GlobalData.Url + m_EventName,jsonData, userData);
+            m_WebRequestSerialId = GameEntry.WebRequest.AddWebRequest( GlobalData.Url + m_EventName,jsonData, userData);
         }
 
         private void OnWebRequestSuccess(object sender, GameEventArgs e)
         {
             WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
+            if (ne.SerialId != m_WebRequestSerialId)
+            {
+                return;
+            }
             string response = Utility.Converter.GetString(ne.GetWebResponseBytes());
             // The connect form is closed only when a success callback exists.
             if (m_SuccessAction != null)
@@ -83,7 +89,7 @@ namespace MyGame
             {
                 GameFramework.Log.Warning("成功事件回调为空！！！！");
             }
-            // Unsubscribes after the first success, so later responses no longer reach this
+            // Unsubscribes after its request's success, so later responses no longer reach this
             // instance.
             RemoveEvent();
         }
@@ -91,6 +97,10 @@ namespace MyGame
         private void OnWebRequestFailure(object sender, GameEventArgs e)
         {
             WebRequestFailureEventArgs ne = (WebRequestFailureEventArgs)e;
+            if (ne.SerialId != m_WebRequestSerialId)
+            {
+                return;
+            }
             m_FailureCount++;
             GameFramework.Log.Info("重连次数 ："+m_FailureCount);
             // Example: with ConnectMaxCount 3, failures 1 and 2 go to the failure callback, and

@@ -6,8 +6,8 @@ namespace MyGame
 {
     /// <summary>
     /// Posts the player's profile fields to the game server, each as a small JSON body to
-    /// GlobalData.Url + the post's name. Every HttpBase hears every web request event, so the
-    /// posts go one at a time: the next is sent once the current one has succeeded.
+    /// GlobalData.Url + the post's name. The posts go one at a time: the next is sent once the
+    /// current one has succeeded.
     /// </summary>
     public class HttpHelper : XMonoSingleton<HttpHelper>
     {

@@ -79,6 +79,9 @@ namespace MyGame
             else
             {
                 //关闭上一个界面
+                // A second switch within 0.2 s comes before the coroutine has found this tab's form.
+                if (m_curComp == null) m_curComp = GameEntry.UI.GetUIForm(new[] { UIFormId.MainMenuForm,
+                    UIFormId.ShopForm, UIFormId.RankForm, UIFormId.PlayerForm }[index]);
                 if (m_curComp != null)
                 {
                     GameEntry.UI.CloseUIForm(m_curComp);

@@ -145,6 +145,8 @@ namespace MyGame
 
         protected override void OnClose(object userData)
         {
+            // A delayed call still pending would act for the closed form.
+            CancelInvoke();
             NORDETRARewardsAds.onCloseHandler -= RewardAdOnShowFinish;
             ClearItems();
 

@@ -544,10 +544,10 @@ namespace MyGame
         {
             m_Exp += num;
 
-            // Gains at most one level per call. From a new profile, AddExp(25) gives Exp 25, and
+            // Gains every level the total reaches. From a new profile, AddExp(25) gives Exp 25, and
             // 25 - 0 >= 10, so Level 2, LastLevelTotalExp 10, LevelMaxExp 20. Then 25 - 10 = 15
             // stays below 20 until more is added.
-            if (m_Exp - m_LastLevelTotalExp >= m_LevelMaxExp)
+            while (m_Exp - m_LastLevelTotalExp >= m_LevelMaxExp)
             {
                 m_Level += 1;
                 m_LastLevelTotalExp += m_LevelMaxExp;

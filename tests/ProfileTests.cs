@@ -109,8 +109,10 @@ namespace Tests
             Assert.Equal("<MainUI/Achievement/ach01.png>", run.Shown("PlayerForm", Rows + "[0]/m_IconFrame/m_Icon"));
             Assert.Null(run.Shown("PlayerForm", Rows + "[0]/m_Progress"));
             Assert.Equal("<MainUI/Achievement/ach11.png>", run.Shown("PlayerForm", Rows + "[10]/m_IconFrame/m_Icon"));
-            // On a Roll (2 wins in a row): the first win is a streak of one.
+            // On a Roll (2 wins in a row): the first win is a streak of one; so is the first right
+            // answer for Sharp Mind (3 in a row).
             Assert.Equal("50 %", run.Shown("PlayerForm", Rows + "[1]/m_Progress"));
+            Assert.Equal("33 %", run.Shown("PlayerForm", Rows + "[3]/m_Progress"));
 
             run.Do("click MainGameMenuForm/m_MainBtn");
             WinRoom(run, 1);

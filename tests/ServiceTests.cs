@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -24,15 +25,20 @@ namespace Tests
         }
 
         [Fact]
-        public void LoginPostReachesTheServerStandInAndItsReplyClosesTheConnectForm()
+        public void LoginPostReachesTheServerStandInAndOnlyItsOwnReplyClosesItsConnectForm()
         {
             GameRun run = new GameRun(NewDataPath());
             dynamic login = Activator.CreateInstance(run.GameType("MyGame", "MyGame.LoginData"));
             login.SetValue("quiz", "secret");
             dynamic server = Activator.CreateInstance(run.GameType("MyGame", "MyGame.LoginServer"), (object)login);
+            dynamic second = Activator.CreateInstance(run.GameType("MyGame", "MyGame.LoginServer"), (object)login);
             server.ToServer(null);
             run.Do("wait 1");
             Assert.Contains("[server] POST /Login {\"name\":\"quiz\",\"password\":\"secret\"}", run.Screen);
+            // The second login's form waits for its own reply.
+            Assert.Single(Regex.Matches(run.Screen, "== ConnectForm"));
+            second.ToServer(null);
+            run.Do("wait 1");
             Assert.False(run.IsOpen("ConnectForm"));
         }
 

@@ -62,6 +62,14 @@ namespace UnityEngine
         {
             Scheduler.Invoke(this, methodName, time);
         }
+
+        /// <summary>
+        /// Cancels every pending Invoke call of this behaviour.
+        /// </summary>
+        public void CancelInvoke()
+        {
+            Scheduler.CancelInvoke(this);
+        }
     }
 
     /// <summary>

@@ -57,11 +57,11 @@ namespace UnityGameFramework.Runtime
                 KeyValuePair<byte[], string> result = task.Work.Result;
                 if (result.Value == null)
                 {
-                    eventComponent.Fire(this, WebRequestSuccessEventArgs.Create(result.Key, task.UserData));
+                    eventComponent.Fire(this, WebRequestSuccessEventArgs.Create(task.SerialId, result.Key, task.UserData));
                 }
                 else
                 {
-                    eventComponent.Fire(this, WebRequestFailureEventArgs.Create(task.UserData));
+                    eventComponent.Fire(this, WebRequestFailureEventArgs.Create(task.SerialId, task.UserData));
                 }
             }
         }

@@ -5,11 +5,17 @@ using GameFramework.Event;
 namespace UnityGameFramework.Runtime
 {
     /// <summary>
-    /// Stand-in only (the framework has no such class): what both web request events carry, the user data
-    /// the request was added with.
+    /// Stand-in only (the framework has no such class): what both web request events carry, the serial id
+    /// AddWebRequest returned and the user data the request was added with.
     /// </summary>
     public abstract class WebRequestEventArgs : GameEventArgs
     {
+        public int SerialId
+        {
+            get;
+            protected set;
+        }
+
         public object UserData
         {
             get;
@@ -18,6 +24,7 @@ namespace UnityGameFramework.Runtime
 
         public override void Clear()
         {
+            SerialId = 0;
             UserData = null;
         }
     }
@@ -49,9 +56,10 @@ namespace UnityGameFramework.Runtime
             m_WebResponseBytes = null;
         }
 
-        internal static WebRequestSuccessEventArgs Create(byte[] webResponseBytes, object userData)
+        internal static WebRequestSuccessEventArgs Create(int serialId, byte[] webResponseBytes, object userData)
         {
             WebRequestSuccessEventArgs e = ReferencePool.Acquire<WebRequestSuccessEventArgs>();
+            e.SerialId = serialId;
             e.m_WebResponseBytes = webResponseBytes;
             e.UserData = userData;
             return e;
@@ -73,9 +81,10 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        internal static WebRequestFailureEventArgs Create(object userData)
+        internal static WebRequestFailureEventArgs Create(int serialId, object userData)
         {
             WebRequestFailureEventArgs e = ReferencePool.Acquire<WebRequestFailureEventArgs>();
+            e.SerialId = serialId;
             e.UserData = userData;
             return e;
         }
