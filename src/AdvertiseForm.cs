@@ -74,11 +74,11 @@ namespace MyGame
 
             // Bound once per form instance here rather than in OnOpen, so reopening the form does
             // not stack duplicate click handlers.
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_CancelBtn), (go) =>
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_CancelBtn), (go) =>
             {
                 OnCancelButtonClick();
             });
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_CommonBtn), (go) =>
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_CommonBtn), (go) =>
             {
                 OnConfirmButtonClick();
             });
@@ -91,27 +91,27 @@ namespace MyGame
         protected override void OnOpen(object userData)
         {
             base.OnOpen(userData);
-            AdvertiseParams advertiseForm = (AdvertiseParams)userData;
+            AdvertiseParams advertiseParams = (AdvertiseParams)userData;
 
             // A null userData leaves the texts, layout and callbacks as they were when the form
             // closed. A userData of another type throws at the cast above.
-            if (advertiseForm == null)
+            if (advertiseParams == null)
             {
                 Log.Warning("AdvertiseParams is invalid.");
                 return;
             }
 
             // The enum's numeric values must match the 1-based positions in m_ModeObjects.
-            m_DialogMode = (int)advertiseForm.Mode;
+            m_DialogMode = (int)advertiseParams.Mode;
             RefreshDialogMode();
 
-            m_TitleText.text = advertiseForm.Title;
-            m_MessageText.text = advertiseForm.Message;
-            m_ConfirmTexts.text = advertiseForm.ConfirmText;
-            m_VideoImage.SetActive(advertiseForm.IsVideoIconActive);
+            m_TitleText.text = advertiseParams.Title;
+            m_MessageText.text = advertiseParams.Message;
+            m_ConfirmTexts.text = advertiseParams.ConfirmText;
+            m_VideoImage.SetActive(advertiseParams.IsVideoIconActive);
 
-            m_OnClickConfirm = advertiseForm.OnClickConfirm;
-            m_OnClickCancel = advertiseForm.OnClickCancel;
+            m_OnClickConfirm = advertiseParams.OnClickConfirm;
+            m_OnClickCancel = advertiseParams.OnClickCancel;
         }
 
         /// <summary>

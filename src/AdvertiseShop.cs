@@ -54,37 +54,37 @@ namespace MyGame
             IDataTable<DRGoods> dtGoods = GameEntry.DataTable.GetDataTable<DRGoods>();
             // Only rows whose id is found in the table get text and a click handler. A missing id
             // leaves that row unchanged and not clickable.
-            foreach (DRGoods goodse in dtGoods)
+            foreach (DRGoods goods in dtGoods)
             {
-                if (goodse.Id == goodsIds[0])
+                if (goods.Id == goodsIds[0])
                 {
-                    m_Value1.text = goodse.Num.ToString();
+                    m_Value1.text = goods.Num.ToString();
                     // Pay type 1 is shown with a "$" prefix, so a PayNum of 5 displays as "$5".
                     // Any other pay type shows the bare number.
-                    m_Price1.text = goodse.PayType == 1 ? "$" + goodse.PayNum : goodse.PayNum.ToString();
-                    EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_Item1), (go) =>
+                    m_Price1.text = goods.PayType == 1 ? "$" + goods.PayNum : goods.PayNum.ToString();
+                    EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_Item1), (go) =>
                     {
-                        // Each row's lambda captures that row's own goodse, so each row buys its
+                        // Each row's lambda captures that row's own goods, so each row buys its
                         // own PayCode.
-                        Purchaser.instance.BuyProduct(goodse.PayCode);
+                        Purchaser.instance.BuyProduct(goods.PayCode);
                     });
                 }
-                else if (goodse.Id == goodsIds[1])
+                else if (goods.Id == goodsIds[1])
                 {
-                    m_Value2.text = goodse.Num.ToString();
-                    m_Price2.text = goodse.PayType == 1 ? "$" + goodse.PayNum : goodse.PayNum.ToString();
-                    EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_Item2), (go) =>
+                    m_Value2.text = goods.Num.ToString();
+                    m_Price2.text = goods.PayType == 1 ? "$" + goods.PayNum : goods.PayNum.ToString();
+                    EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_Item2), (go) =>
                     {
-                        Purchaser.instance.BuyProduct(goodse.PayCode);
+                        Purchaser.instance.BuyProduct(goods.PayCode);
                     });
                 }
-                else if (goodse.Id == goodsIds[2])
+                else if (goods.Id == goodsIds[2])
                 {
-                    m_Value3.text = goodse.Num.ToString();
-                    m_Price3.text = goodse.PayType == 1 ? "$" + goodse.PayNum : goodse.PayNum.ToString();
-                    EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_Item3), (go) =>
+                    m_Value3.text = goods.Num.ToString();
+                    m_Price3.text = goods.PayType == 1 ? "$" + goods.PayNum : goods.PayNum.ToString();
+                    EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_Item3), (go) =>
                     {
-                        Purchaser.instance.BuyProduct(goodse.PayCode);
+                        Purchaser.instance.BuyProduct(goods.PayCode);
                     });
                 }
             }
@@ -112,10 +112,10 @@ namespace MyGame
             }
 
             DRGoods goods = null;
-            IDataTable<DRGoods> dtConditions = GameEntry.DataTable.GetDataTable<DRGoods>();
+            IDataTable<DRGoods> dtGoods = GameEntry.DataTable.GetDataTable<DRGoods>();
             // The first row whose PayCode equals productID is used, compared with a case-sensitive
             // match.
-            foreach (DRGoods v in dtConditions)
+            foreach (DRGoods v in dtGoods)
             {
                 if (item.productID.Equals(v.PayCode))
                 {

@@ -9,7 +9,7 @@ namespace MyGame
         public AnswerData(DRQuestionQueue question, bool hasFree)
         {
             Subject = (SubjectType)question.Type;
-            Tilet = question.Tilet;
+            Title = question.Title;
             A = question.A;
             B = question.B;
             C = question.C;
@@ -24,7 +24,7 @@ namespace MyGame
             private set;
         }
 
-        public string Tilet
+        public string Title
         {
             get;
             private set;

@@ -119,14 +119,14 @@ namespace MyGame
 
             // Ids 1 to 4 reach OnClickAnswerABCD and must match the 1-based CorrectId of
             // AnswerData.
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_AnswerA.gameObject, 1), OnClickAnswerABCD, false);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_AnswerB.gameObject, 2), OnClickAnswerABCD, false);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_AnswerC.gameObject, 3), OnClickAnswerABCD, false);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_AnswerD.gameObject, 4), OnClickAnswerABCD, false);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_AnswerA.gameObject, 1), OnClickAnswerABCD, false);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_AnswerB.gameObject, 2), OnClickAnswerABCD, false);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_AnswerC.gameObject, 3), OnClickAnswerABCD, false);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_AnswerD.gameObject, 4), OnClickAnswerABCD, false);
 
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_BoringBtn.gameObject), OnClickPreference, true);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_InterestingBtn.gameObject), OnClickPreference, true);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_ContinueBtn.gameObject), OnClickPreference, true);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_BoringBtn.gameObject), OnClickPreference, true);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_InterestingBtn.gameObject), OnClickPreference, true);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_ContinueBtn.gameObject), OnClickPreference, true);
 
             m_PropBoomBtn.onClick.AddListener(() => { OnClickProp(1); });
             m_PropChanceBtn.onClick.AddListener(() => { OnClickProp(2); });
@@ -134,7 +134,7 @@ namespace MyGame
 
             // The timer's tick is wired to AnswerFailed, so when it fires before a choice the
             // question counts as wrong.
-            m_Timer = new TimerUtility(GlobalData.AnserMaxTime, false);
+            m_Timer = new TimerUtility(GlobalData.AnswerMaxTime, false);
             m_Timer.tick = AnswerFailed;
 
             InitButtonPosition();
@@ -219,9 +219,9 @@ namespace MyGame
             {
                 // The round is the number of answered questions plus the current one. The used
                 // time is the total from earlier questions plus what this one has taken. E.g. with
-                // AnserMaxTime 15, 10 seconds left and 45 recorded, it shows 00:50.
+                // AnswerMaxTime 15, 10 seconds left and 45 recorded, it shows 00:50.
                 m_ChallengeRound = GameEntry.GM.CurRoom.AnswerSuccessCount + GameEntry.GM.CurRoom.AnswerFailedCount + 1;
-                m_CurUseTime = GameEntry.GM.CurRoom.AnswerTotalTime + (GlobalData.AnserMaxTime - m_SurplusTime);
+                m_CurUseTime = GameEntry.GM.CurRoom.AnswerTotalTime + (GlobalData.AnswerMaxTime - m_SurplusTime);
                 m_SubjectName.text = string.Format(ChallengeFormatText, m_ChallengeRound, GlobalData.MaxChallengeRound, ChallengeGetTime_MS(m_CurUseTime));
             }
         }
@@ -268,8 +268,8 @@ namespace MyGame
             {
                 m_SubjectName.text = GameEntry.Localization.GetString("GameMode.Marathon") + " - " + GameEntry.GM.CurRoom.AnswerSuccessCount;
             }
-            m_CountDownTime.text = GlobalData.AnserMaxTime.ToString() + "\"";
-            m_AnswerTilet.text = m_AnswerData.Tilet;
+            m_CountDownTime.text = GlobalData.AnswerMaxTime.ToString() + "\"";
+            m_AnswerTilet.text = m_AnswerData.Title;
 
             m_AnswerA.image.sprite = m_ButtonStateSprites[(int)ButtonState.Normal];
             m_AnswerB.image.sprite = m_ButtonStateSprites[(int)ButtonState.Normal];
@@ -300,11 +300,11 @@ namespace MyGame
             // becomes 7.5.
             if (GameEntry.GM.CurRoom.GameMode == GameModeType.ClassicMode || GameEntry.GM.CurRoom.GameMode == GameModeType.ChallengeMode)
             {
-                m_Timer.SetCurTime(GlobalData.AnserMaxTime);
+                m_Timer.SetCurTime(GlobalData.AnswerMaxTime);
             }
             else if (GameEntry.GM.CurRoom.GameMode == GameModeType.MarathonMode || GameEntry.GM.CurRoom.GameMode == GameModeType.DuelMode)
             {
-                m_Timer.SetCurTime(GlobalData.AnserMaxTime / 2f);
+                m_Timer.SetCurTime(GlobalData.AnswerMaxTime / 2f);
             }
             m_Timer.Start();
 
@@ -323,7 +323,7 @@ namespace MyGame
             {
                 case GameModeType.ClassicMode:
                 case GameModeType.ChallengeMode:
-                    IsShowDuelUI(false);
+                    ShowDuelUI(false);
                     m_PropBoomBtn.gameObject.SetActive(true);
                     m_PropChanceBtn.gameObject.SetActive(true);
                     m_PropSkipBtn.gameObject.SetActive(true);
@@ -336,7 +336,7 @@ namespace MyGame
                     break;
                 // Marathon hides only Chance.
                 case GameModeType.MarathonMode:
-                    IsShowDuelUI(false);
+                    ShowDuelUI(false);
                     m_PropBoomBtn.gameObject.SetActive(true);
                     m_PropChanceBtn.gameObject.SetActive(false);
                     m_PropSkipBtn.gameObject.SetActive(true);
@@ -349,7 +349,7 @@ namespace MyGame
                     break;
                 // Duel shows no props at all.
                 case GameModeType.DuelMode:
-                    IsShowDuelUI(true);
+                    ShowDuelUI(true);
                     m_PropBoomBtn.gameObject.SetActive(false);
                     m_PropChanceBtn.gameObject.SetActive(false);
                     m_PropSkipBtn.gameObject.SetActive(false);
@@ -364,7 +364,7 @@ namespace MyGame
             RefreshCurrency();
         }
 
-        private void IsShowDuelUI(bool value)
+        private void ShowDuelUI(bool value)
         {
             // The duel header replaces the normal top bar, and the duel countdown text is enabled
             // only then.
@@ -406,7 +406,7 @@ namespace MyGame
         {
             // On a wrong answer or timeout the correct button is shown in the Success sprite. An
             // id outside 1 to 4 highlights nothing.
-            Button correctButton = ChooseCorrectButton(m_AnswerData.CorrectId);
+            Button correctButton = GetAnswerButton(m_AnswerData.CorrectId);
             if (correctButton != null)
             {
                 correctButton.image.sprite = m_ButtonStateSprites[(int)ButtonState.Success];
@@ -483,24 +483,24 @@ namespace MyGame
         private void OnClickProp(int i)
         {
             GameEntry.Sound.PlayUISound(10001, null);
-            // CorrectId is copied at click time. The purchase callbacks below therefore act on
+            // correctId is copied at click time. The purchase callbacks below therefore act on
             // this question's answer even if m_AnswerData is replaced before they run.
-            int CorrectId = m_AnswerData.CorrectId;
+            int correctId = m_AnswerData.CorrectId;
             if (i == 1)
             {
                 // A free prop pays for one Boom or Chance. The flag is cleared after use, so the
                 // next use is charged.
                 if (m_AnswerData.HasFreeProp)
                 {
-                    PropLogic_Boom(CorrectId);
+                    PropLogic_Boom(correctId);
                     m_AnswerData.HasFreeProp = false;
                 }
                 else
                 {
-                    GameEntry.GM.PlayerInfo.UsedCoin(GameEntry.GM.CurRoom.GameMode == GameModeType.MarathonMode ? GlobalData.MarathonBoomMoney : GlobalData.ClassicBoomMoney,
+                    GameEntry.GM.PlayerInfo.UseCoin(GameEntry.GM.CurRoom.GameMode == GameModeType.MarathonMode ? GlobalData.MarathonBoomMoney : GlobalData.ClassicBoomMoney,
                         new GameFrameworkAction(() =>
                         {
-                            PropLogic_Boom(CorrectId);
+                            PropLogic_Boom(correctId);
                             RefreshCurrency();
                         }),
                         new GameFrameworkAction(() =>
@@ -524,15 +524,15 @@ namespace MyGame
             {
                 if (m_AnswerData.HasFreeProp)
                 {
-                    PropLogic_Chance(CorrectId);
+                    PropLogic_Chance(correctId);
                     m_AnswerData.HasFreeProp = false;
                 }
                 else
                 {
-                    GameEntry.GM.PlayerInfo.UsedCoin(GameEntry.GM.CurRoom.GameMode == GameModeType.MarathonMode ? GlobalData.MarathonChanceMoney : GlobalData.ClassicChanceMoney,
+                    GameEntry.GM.PlayerInfo.UseCoin(GameEntry.GM.CurRoom.GameMode == GameModeType.MarathonMode ? GlobalData.MarathonChanceMoney : GlobalData.ClassicChanceMoney,
                         new GameFrameworkAction(() =>
                         {
-                            PropLogic_Chance(CorrectId);
+                            PropLogic_Chance(correctId);
                             RefreshCurrency();
                         }),
                         new GameFrameworkAction(() =>
@@ -574,7 +574,7 @@ namespace MyGame
                 GameEntry.GM.PlayerInfo.UseCorrectAnswer(
                     new GameFrameworkAction(() =>
                     {
-                        PropLogic_Skip(CorrectId);
+                        PropLogic_Skip(correctId);
                         RefreshCurrency();
                     }),
                     new GameFrameworkAction(() =>
@@ -595,18 +595,18 @@ namespace MyGame
             }
         }
         #region 道具逻辑
-        private void PropLogic_Boom(int CorrectId)
+        private void PropLogic_Boom(int correctId)
         {
             // Two passes are made because the first marks a button Eliminate, so the second finds
-            // the next one. Removal goes in A-to-D order: with CorrectId 2, A and C go and D
+            // the next one. Removal goes in A-to-D order: with correctId 2, A and C go and D
             // stays. If fewer than two wrong answers are still Normal, a -1 result skips that
             // pass.
             for (int i = 0; i < 2; i++)
             {
-                int index = ExcludeWrongAnswer(0, CorrectId);
+                int index = FindWrongAnswer(0, correctId);
                 if (index != -1)
                 {
-                    Button wrong = ChooseCorrectButton(index + 1);
+                    Button wrong = GetAnswerButton(index + 1);
                     if (wrong != null)
                     {
                         wrong.image.sprite = m_ButtonStateSprites[(int)ButtonState.Eliminate];
@@ -619,14 +619,14 @@ namespace MyGame
             m_PropChanceBtn.interactable = false;
             m_PropSkipBtn.interactable = false;
         }
-        private void PropLogic_Chance(int CorrectId)
+        private void PropLogic_Chance(int correctId)
         {
             for (int i = 0; i < 1; i++)
             {
-                int index = ExcludeWrongAnswer(0, CorrectId);
+                int index = FindWrongAnswer(0, correctId);
                 if (index != -1)
                 {
-                    Button wrong = ChooseCorrectButton(index + 1);
+                    Button wrong = GetAnswerButton(index + 1);
                     if (wrong != null)
                     {
                         wrong.image.sprite = m_ButtonStateSprites[(int)ButtonState.Eliminate];
@@ -640,12 +640,12 @@ namespace MyGame
             m_PropChanceBtn.interactable = false;
             m_PropSkipBtn.interactable = false;
         }
-        private void PropLogic_Skip(int CorrectId)
+        private void PropLogic_Skip(int correctId)
         {
-            Button answer = ChooseCorrectButton(CorrectId);
+            Button answer = GetAnswerButton(correctId);
             // Answers through the normal click path with the correct id, so the result, statistics
             // and next step match a correct tap.
-            OnClickAnswerABCD(answer.gameObject, CorrectId);
+            OnClickAnswerABCD(answer.gameObject, correctId);
             m_PropBoomBtn.interactable = false;
             m_PropChanceBtn.interactable = false;
             m_PropSkipBtn.interactable = false;
@@ -669,27 +669,27 @@ namespace MyGame
                 return;
             }
 
-            int temp = m_AnswerData.CorrectId;
+            int correctId = m_AnswerData.CorrectId;
             // The button to recolor is found by GameObject name, so the answer buttons must stay
             // named AnswerA to AnswerD.
             if (string.Equals(go.name, "AnswerA"))
             {
-                m_AnswerA.image.sprite = m_ButtonStateSprites[i == temp ? (int)ButtonState.Success : (int)ButtonState.Failed];
+                m_AnswerA.image.sprite = m_ButtonStateSprites[i == correctId ? (int)ButtonState.Success : (int)ButtonState.Failed];
             }
             else if (string.Equals(go.name, "AnswerB"))
             {
-                m_AnswerB.image.sprite = m_ButtonStateSprites[i == temp ? (int)ButtonState.Success : (int)ButtonState.Failed];
+                m_AnswerB.image.sprite = m_ButtonStateSprites[i == correctId ? (int)ButtonState.Success : (int)ButtonState.Failed];
             }
             else if (string.Equals(go.name, "AnswerC"))
             {
-                m_AnswerC.image.sprite = m_ButtonStateSprites[i == temp ? (int)ButtonState.Success : (int)ButtonState.Failed];
+                m_AnswerC.image.sprite = m_ButtonStateSprites[i == correctId ? (int)ButtonState.Success : (int)ButtonState.Failed];
             }
             else if (string.Equals(go.name, "AnswerD"))
             {
-                m_AnswerD.image.sprite = m_ButtonStateSprites[i == temp ? (int)ButtonState.Success : (int)ButtonState.Failed];
+                m_AnswerD.image.sprite = m_ButtonStateSprites[i == correctId ? (int)ButtonState.Success : (int)ButtonState.Failed];
             }
 
-            if (i == temp)
+            if (i == correctId)
             {
                 AnswerSuccess();
                 m_AnswerButtonState[i - 1] = (int)ButtonState.Success;
@@ -798,22 +798,22 @@ namespace MyGame
         }
         #endregion
 
-        private Button ChooseCorrectButton(int correctId)
+        private Button GetAnswerButton(int answerId)
         {
             // Maps the 1-based answer id to its button; any other id gives null.
-            if (correctId == 1)
+            if (answerId == 1)
             {
                 return m_AnswerA;
             }
-            if (correctId == 2)
+            if (answerId == 2)
             {
                 return m_AnswerB;
             }
-            if (correctId == 3)
+            if (answerId == 3)
             {
                 return m_AnswerC;
             }
-            if (correctId == 4)
+            if (answerId == 4)
             {
                 return m_AnswerD;
             }
@@ -825,7 +825,7 @@ namespace MyGame
         /// correct answer. Returns -1 when none is left. The recursion goes at most four buttons
         /// deep.
         /// </summary>
-        private int ExcludeWrongAnswer(int startID, int correctId)
+        private int FindWrongAnswer(int startID, int correctId)
         {
             if (startID >= m_AnswerButtonState.Length)
             {
@@ -837,7 +837,7 @@ namespace MyGame
             {
                 return startID;
             }
-            return ExcludeWrongAnswer(startID + 1, correctId);
+            return FindWrongAnswer(startID + 1, correctId);
         }
 
         private void InitButtonPosition()
@@ -1020,7 +1020,7 @@ namespace MyGame
                 return;
             }
             // Time spent is the full time minus what was left, e.g. 15 - 4 = 11 seconds.
-            GameEntry.GM.CurRoom.AddTotalTima(GlobalData.AnserMaxTime - m_SurplusTime, m_IsCorrect);
+            GameEntry.GM.CurRoom.AddTotalTime(GlobalData.AnswerMaxTime - m_SurplusTime, m_IsCorrect);
             ChallengeModePreference();
         }
 
@@ -1030,13 +1030,12 @@ namespace MyGame
             // becomes 01:15, and 3700 becomes 01:40.
             var oTimeSpan = new System.TimeSpan(0, 0, time);
             int min = oTimeSpan.Minutes;
-            int ms = oTimeSpan.Seconds;
+            int sec = oTimeSpan.Seconds;
 
             string minText = min >= 10 ? min.ToString() : "0" + min.ToString();
-            string msText = ms >= 10 ? ms.ToString() : "0" + ms.ToString();
+            string secText = sec >= 10 ? sec.ToString() : "0" + sec.ToString();
 
-            string out_MS = minText + ":" + msText;
-            return out_MS;
+            return minText + ":" + secText;
         }
 
         #endregion
@@ -1162,9 +1161,9 @@ namespace MyGame
             // Accuracy stays 0 before any answer, which avoids a division by zero. The float cast
             // keeps e.g. 7 of 10 as 0.7 instead of 0.
             float accuracy = 0;
-            if (GameEntry.GM.PlayerInfo.AnswerTolatNum != 0)
+            if (GameEntry.GM.PlayerInfo.AnswerTotalNum != 0)
             {
-                accuracy = GameEntry.GM.PlayerInfo.AnswerSuccessNum / (float)GameEntry.GM.PlayerInfo.AnswerTolatNum;
+                accuracy = GameEntry.GM.PlayerInfo.AnswerSuccessNum / (float)GameEntry.GM.PlayerInfo.AnswerTotalNum;
             }
             XMonoSingleton<HttpHelper>.Instance.PostAccuracy(accuracy);
         }

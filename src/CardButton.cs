@@ -17,7 +17,7 @@ namespace MyGame
         {
             // The handler reads m_CollectCardData at click time, so calling SetCard again needs no
             // rebinding. Nothing is raised when no listener is set.
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(gameObject)
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(gameObject)
                 , go => { m_OnClickEvent?.Invoke(m_CollectCardData); });
         }
 
@@ -34,25 +34,25 @@ namespace MyGame
         /// Shows only the largest nonzero unit, truncated: 5400 seconds gives one hour, and 90000
         /// gives one day. Zero or negative input returns an empty string.
         /// </summary>
-        public string GetTime(int curTime)
+        public string GetTime(int totalSeconds)
         {
-            var mytimespan = new System.TimeSpan(0, 0, curTime);
-            var days = mytimespan.Days;
+            var timeSpan = new System.TimeSpan(0, 0, totalSeconds);
+            var days = timeSpan.Days;
             if (days > 0)
             {
                 return GameEntry.Localization.GetString("CardButton.xDay", days);
             }
-            var hours = mytimespan.Hours;
+            var hours = timeSpan.Hours;
             if (hours > 0)
             {
                 return GameEntry.Localization.GetString("CardButton.xHour", hours);
             }
-            var minutes = mytimespan.Minutes;
+            var minutes = timeSpan.Minutes;
             if (minutes > 0)
             {
                 return GameEntry.Localization.GetString("CardButton.xMinute", minutes);
             }
-            var seconds = mytimespan.Seconds;
+            var seconds = timeSpan.Seconds;
             if (seconds > 0)
             {
                 return GameEntry.Localization.GetString("CardButton.xSecond", seconds);

@@ -19,7 +19,7 @@ namespace MyGame
 
 		private GameObject m_CurCard;
 		private Vector3 m_CurCardPosition = Vector3.zero;
-		private int m_price = 1;
+		private int m_DrawPrice = 1;
 		private CollectCardData m_CollectCardData;
 		/// <summary>
 		/// Held for the whole draw animation. Close, buy and BuyCard return early while it is set.
@@ -29,8 +29,8 @@ namespace MyGame
 		protected override void OnInit(object userData)
 		{
 			base.OnInit(userData);
-			EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_CloseBtn), ClickCloseBtn);
-			EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_DiamondBtn), DiamondClick);
+			EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_CloseBtn), ClickCloseBtn);
+			EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_DiamondBtn), DiamondClick);
 			m_BuyBtn.onClick.AddListener(BuyClick);
 		}
 
@@ -39,7 +39,7 @@ namespace MyGame
 			base.OnOpen(userData);
 			m_MainMenuCards = (MainMenuCards)userData;
 			RefreshDiamondNum();
-			m_Price.text = m_price.ToString();
+			m_Price.text = m_DrawPrice.ToString();
 			m_Locked = false;
 		}
 
@@ -84,13 +84,13 @@ namespace MyGame
 				return;
 			GameEntry.Sound.PlayUISound(10001);
 			// With every card owned, BuyCard shows the shortage dialog and no diamond is spent.
-			if (GetRawCard(GameEntry.GM.GameAllCardsList) == null)
+			if (GetRandomUnownedCard(GameEntry.GM.GameAllCardsList) == null)
 			{
 				BuyCard();
 				return;
 			}
 			// BuyCard is the first callback. The second opens the diamond-purchase prompt.
-			GameEntry.GM.PlayerInfo.UseDimand(m_price, BuyCard, () =>
+			GameEntry.GM.PlayerInfo.UseDimand(m_DrawPrice, BuyCard, () =>
 			{
 				GameEntry.UI.OpenUIForm(UIFormId.AdvertiseForm, new AdvertiseParams()
 				{
@@ -152,7 +152,7 @@ namespace MyGame
 				return;
 
 			var allCard = GameEntry.GM.GameAllCardsList;
-			m_CollectCardData = GetRawCard(allCard);
+			m_CollectCardData = GetRandomUnownedCard(allCard);
 			// Null means every card is owned, so a shortage dialog is shown instead.
 			if(m_CollectCardData!=null)
 			{
@@ -204,22 +204,22 @@ namespace MyGame
 		}
 
 		//随机获取一张未拥有的卡片
-		private static CollectCardData GetRawCard(List<CollectCardData> allCard)
+		private static CollectCardData GetRandomUnownedCard(List<CollectCardData> allCard)
 		{
 			// A uniform pick among unowned cards. An empty list, or one where every card is owned,
 			// gives null.
-			var ableBuy = new List<CollectCardData>();
+			var unownedCards = new List<CollectCardData>();
 			foreach (var card in allCard)
 			{
 				if (!card.IsHave)
 				{
-					ableBuy.Add(card);
+					unownedCards.Add(card);
 				}
 			}
-			if (ableBuy.Count == 0)
+			if (unownedCards.Count == 0)
 				return null;
-			int idx = Random.Range(0, ableBuy.Count);
-			return ableBuy[idx];
+			int idx = Random.Range(0, unownedCards.Count);
+			return unownedCards[idx];
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace MyGame
         {
             base.OnInit(userData);
 
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_NewGameBtn), OnEnterGame);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_NewGameBtn), OnEnterGame);
         }
 
         protected override void OnOpen(object userData)
@@ -99,10 +99,10 @@ namespace MyGame
         /// </summary>
         private void OnEnterGame(GameObject go)
         {
-            DRQuestionQueue arrDrs = GameEntry.GM.Question();
+            DRQuestionQueue question = GameEntry.GM.Question();
 
             Close();
-            GameEntry.UI.OpenUIForm(UIFormId.AnswerForm, new AnswerData(arrDrs, false));
+            GameEntry.UI.OpenUIForm(UIFormId.AnswerForm, new AnswerData(question, false));
             GameEntry.Reporter.ChallengeStartClick();
         }
     }

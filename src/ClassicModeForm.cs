@@ -127,7 +127,7 @@ namespace MyGame
         /// <summary>
         /// 收集的科目
         /// </summary>
-        private SubjectType m_SelseSubjectType;
+        private SubjectType m_SelectedSubjectType;
 
         /// <summary>
         /// One extra spin per visit. It is reset in Classic_Init on every open and set once the
@@ -152,12 +152,12 @@ namespace MyGame
             m_CollectToggles[4].onValueChanged.AddListener((bool IsOn) => { OnValueChangeCollect(IsOn, SubjectType.Art); });
             m_CollectToggles[5].onValueChanged.AddListener((bool IsOn) => { OnValueChangeCollect(IsOn, SubjectType.Entertainment); });
 
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_SelectEnterGameBtn), OnClickSelectEnterGameBtn);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_BackBtn), OnClickBack);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_CoinBtn), OnClickCoin);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_AnswerBtn), OnClickRightAnswer);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_StatisticsBtn), OnClickStatistics);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_GiveupBtn), OnClickGiveup);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_SelectEnterGameBtn), OnClickSelectEnterGameBtn);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_BackBtn), OnClickBack);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_CoinBtn), OnClickCoin);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_AnswerBtn), OnClickRightAnswer);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_StatisticsBtn), OnClickStatistics);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_GiveupBtn), OnClickGiveup);
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace MyGame
             if (IsOn)
             {
                 SoundExtension.PlayUISound(GameEntry.Sound, 10001);
-                m_SelseSubjectType = subjectType;
+                m_SelectedSubjectType = subjectType;
             }
         }
         /// <summary>
@@ -292,11 +292,11 @@ namespace MyGame
         private void OnEnterGame(SubjectType subjectType, bool isSelect)
         {
             GameEntry.GM.NextGuide();
-            DRQuestionQueue arrDrs = GameEntry.GM.Question(subjectType);
+            DRQuestionQueue question = GameEntry.GM.Question(subjectType);
 
             m_ShowCharacter.Close(false);
             Close();
-            GameEntry.UI.OpenUIForm(UIFormId.AnswerForm, new AnswerData(arrDrs, false));
+            GameEntry.UI.OpenUIForm(UIFormId.AnswerForm, new AnswerData(question, false));
         }
         /// <summary>
         /// 返回主界面
@@ -332,7 +332,7 @@ namespace MyGame
         {
             // Uses the subject from the last toggle turned on, or the first uncollected one
             // preselected in Classic_Init.
-            OnEnterGame(m_SelseSubjectType, true);
+            OnEnterGame(m_SelectedSubjectType, true);
         }
         /// <summary>
         /// 购买金币（钱）
@@ -441,11 +441,11 @@ namespace MyGame
             for (int i = 0; i < m_RoomData.PlayerCollect.Length; i++)
             {
                 // The first subject with a zero count is preselected. If no count is zero, no
-                // toggle is turned on and m_SelseSubjectType keeps its previous value.
+                // toggle is turned on and m_SelectedSubjectType keeps its previous value.
                 if (m_RoomData.PlayerCollect[i] == 0)
                 {
                     m_CollectToggles[i].isOn = true;
-                    m_SelseSubjectType = (SubjectType)i;
+                    m_SelectedSubjectType = (SubjectType)i;
                     break;
                 }
             }

@@ -11,7 +11,7 @@ namespace MyGame
         public int Id { get; private set; }
         public int Language { get; private set; }
         public int Type { get; private set; }
-        public string Tilet { get; private set; }
+        public string Title { get; private set; }
         public string A { get; private set; }
         public string B { get; private set; }
         public string C { get; private set; }
@@ -25,7 +25,7 @@ namespace MyGame
             Id = int.Parse(columns[index++]);
             Language = int.Parse(columns[index++]);
             Type = int.Parse(columns[index++]);
-            Tilet = columns[index++];
+            Title = columns[index++];
             A = columns[index++];
             B = columns[index++];
             C = columns[index++];

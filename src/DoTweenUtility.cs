@@ -20,11 +20,11 @@ namespace MyGame
 
         public static bool DoTweenActive(this Transform transform)
         {
-            return transform.TweerActive();
+            return transform.IsTweening();
         }
         public static void ToScaleOnce(this Transform transform, float scale,float duration=1,Ease easeType = Ease.Linear)
         {
-            if (!transform.TweerActive())
+            if (!transform.IsTweening())
             {
                 // Two yoyo loops go to the target and back to the starting scale, so 0.9 over 0.1
                 // s takes 0.2 s in all.
@@ -37,7 +37,7 @@ namespace MyGame
         public static Sequence ToEnlargeDelayAction(this Transform transform, Vector3 scale, TweenCallback action = null, float delay = 0, float duration = 1, Ease easeType = Ease.Linear)
         {
             // Returns null when a tween is already running, so callers must check before chaining.
-            if (!transform.TweerActive())
+            if (!transform.IsTweening())
             {
                 var cog = DOTween.Sequence();
                 cog.SetDelay(delay);
@@ -52,7 +52,7 @@ namespace MyGame
 
         public static void ToMoveLocalX(this Transform transform, float dis, float duration = 1, float delay = 0, TweenCallback action = null, Ease easeType = Ease.Linear)
         {
-            if (!transform.TweerActive())
+            if (!transform.IsTweening())
             {
                 // The target is the current position plus dis, taken at call time.
                 transform.DOLocalMoveX(transform.localPosition.x + dis, duration).SetEase(easeType).SetDelay(delay).OnComplete(action);
@@ -61,7 +61,7 @@ namespace MyGame
 
         public static void ToMoveLocalY(this Transform transform, float dis, float duration = 1, float delay = 0, TweenCallback action = null, Ease easeType = Ease.Linear)
         {
-            if (!transform.TweerActive())
+            if (!transform.IsTweening())
             {
                 transform.DOLocalMoveY(transform.localPosition.y + dis, duration).SetEase(easeType).SetDelay(delay).OnComplete(action);
             }
@@ -86,7 +86,7 @@ namespace MyGame
         /// <summary>
         /// Counts only tweens whose target is this transform.
         /// </summary>
-        static bool TweerActive(this Transform transform)
+        static bool IsTweening(this Transform transform)
         {
             return DOTween.IsTweening(transform);
         }

@@ -45,12 +45,12 @@ namespace MyGame
         private DuelModeParams m_DuelModeParams;
 
         //循环赋值专用
-        private int m_Value;
+        private int m_ColorIndex;
         
         protected override void OnInit(object userData)
         {
             base.OnInit(userData);
-            EventTriggerListener.Get(m_SettlementBackBtn).AddClick(OnClickmBackMainMenu);
+            EventTriggerListener.Get(m_SettlementBackBtn).AddClick(OnClickBackMainMenu);
         }
 
         protected override void OnOpen(object userData)
@@ -94,20 +94,20 @@ namespace MyGame
         /// least PlayerCorrects.Length entries. Normal mode shows every mark except the last;
         /// special mode shows only the last.
         /// </summary>
-        private void NormalOrSpecial(bool isNoraml)
+        private void NormalOrSpecial(bool isNormal)
         {
-            m_NormalRoot.gameObject.SetActive(isNoraml);
-            m_SpecialRoot.gameObject.SetActive(!isNoraml);
+            m_NormalRoot.gameObject.SetActive(isNormal);
+            m_SpecialRoot.gameObject.SetActive(!isNormal);
             m_SettlementRoot.gameObject.SetActive(false);
 
             for (int i = 0; i < m_DuelModeParams.PlayerCorrects.Length; i++)
             {
-                m_Value = m_DuelModeParams.PlayerCorrects[i];
-                m_PlayerAnswer[i].color = m_PointColors[m_Value];
-                m_Value = m_DuelModeParams.OpponentCorrects[i];
-                m_OpponentAnswer[i].color = m_PointColors[m_Value];
+                m_ColorIndex = m_DuelModeParams.PlayerCorrects[i];
+                m_PlayerAnswer[i].color = m_PointColors[m_ColorIndex];
+                m_ColorIndex = m_DuelModeParams.OpponentCorrects[i];
+                m_OpponentAnswer[i].color = m_PointColors[m_ColorIndex];
 
-                if (isNoraml)
+                if (isNormal)
                 {
                     if (i != m_DuelModeParams.PlayerCorrects.Length - 1)
                     {
@@ -204,7 +204,7 @@ namespace MyGame
             GameEntry.UI.OpenUIForm(UIFormId.AnswerForm, new AnswerData(question, false));
         }
 
-        private void OnClickmBackMainMenu(GameObject go)
+        private void OnClickBackMainMenu(GameObject go)
         {
             Close();
             // This assumes the current procedure is a ProcedureGame; any other type makes the cast

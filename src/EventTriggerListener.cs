@@ -25,13 +25,13 @@ namespace MyGame
         public VoidDelegate onExit;
         public VoidDelegate onUp;
         //=传递Go ＋ int id作为参数=;
-        public delegate void IntDelegate(GameObject go, int SerialId);
+        public delegate void IntDelegate(GameObject go, int serialId);
         public IntDelegate onIntClick;
         public IntDelegate onIntDown;
         public IntDelegate onIntEnter;
         public IntDelegate onIntExit;
         public IntDelegate onIntUp;
-        public int m_SerialId { get; private set; }
+        public int SerialId { get; private set; }
 
         static public EventTriggerListener Get(GameObject go)
         {
@@ -46,42 +46,42 @@ namespace MyGame
             EventTriggerListener listener = go.GetOrAddComponent<EventTriggerListener>();
             // This overwrites the id for every handler on the object; plain Get keeps the previous
             // id, 0 by default.
-            listener.m_SerialId = id;
+            listener.SerialId = id;
             return listener;
         }
 
         public void OnPointerClick(PointerEventData eventData)
         {
             if (onClick != null) { onClick(gameObject); }
-            if (onIntClick != null) { onIntClick(gameObject, m_SerialId); }
+            if (onIntClick != null) { onIntClick(gameObject, SerialId); }
 
         }
 
         public void OnPointerDown(PointerEventData eventData)
         {
             if (onDown != null) { onDown(gameObject); }
-            if (onIntDown != null) { onIntDown(gameObject, m_SerialId); }
+            if (onIntDown != null) { onIntDown(gameObject, SerialId); }
         }
 
         public void OnPointerEnter(PointerEventData eventData)
         {
             if (onEnter != null) { onEnter(gameObject); }
-            if (onIntEnter != null) { onIntEnter(gameObject, m_SerialId); }
+            if (onIntEnter != null) { onIntEnter(gameObject, SerialId); }
         }
 
         public void OnPointerExit(PointerEventData eventData)
         {
             if (onExit != null) { onExit(gameObject); }
-            if (onIntExit != null) { onIntExit(gameObject, m_SerialId); }
+            if (onIntExit != null) { onIntExit(gameObject, SerialId); }
         }
 
         public void OnPointerUp(PointerEventData eventData)
         {
             if (onUp != null) { onUp(gameObject); }
-            if (onIntUp != null) { onIntUp(gameObject, m_SerialId); }
+            if (onIntUp != null) { onIntUp(gameObject, SerialId); }
         }
     }
-    public static class EventTriggerListerExtren
+    public static class EventTriggerListenerExtensions
     {
         public static void AddClick(this EventTriggerListener trigger,
             EventTriggerListener.VoidDelegate callback, bool isScale = true)
@@ -108,7 +108,7 @@ namespace MyGame
         {
             // Only onIntClick is cleared; an onClick set elsewhere still fires too.
             trigger.onIntClick = null;
-            trigger.onIntClick += (go, seriaId) =>
+            trigger.onIntClick += (go, serialId) =>
             {
                 GameEntry.Sound.PlayUISound(10001);
                 if (isScale)

@@ -28,7 +28,7 @@ namespace MyGame
 
         #region SaveRoomList保存数据
         // 保存房间数据列表
-        private const string SavaRoomListName = "Answer.SavaRoomList";
+        private const string SaveRoomListKey = "Answer.SavaRoomList";
         // Set by InitData; before it the room and card lists are still empty and are not saved.
         private bool m_DataInited = false;
         #endregion
@@ -40,9 +40,9 @@ namespace MyGame
         // 所有可供收集卡片列表
         private List<CollectCardData> m_GameAllCardsList = new List<CollectCardData>();
         // 保存智慧通关玩家的收集信息
-        private const string SavaCollectCardArrayName = "Answer.CollectCards";
+        private const string SaveCollectCardArrayKey = "Answer.CollectCards";
         // 保存所有可收集卡片信息
-        private const string SavaGameAllCardsName = "Answer.GameAllCards";
+        private const string SaveGameAllCardsKey = "Answer.GameAllCards";
         #endregion
 
         #region 限时通关
@@ -297,7 +297,7 @@ namespace MyGame
             {
                 jsonList.Add(roomData.ToJson());
             }
-            GameEntry.Setting.SetObject<List<string>>(SavaRoomListName, jsonList);
+            GameEntry.Setting.SetObject<List<string>>(SaveRoomListKey, jsonList);
         }
 
         // 获取房间数据列表
@@ -305,10 +305,10 @@ namespace MyGame
         {
             // Loads only into an empty list, so a second call cannot duplicate rooms. Returns
             // false when nothing is saved or the list is already filled.
-            if (GameEntry.Setting.HasSetting(SavaRoomListName) && m_RoomList.Count <= 0)
+            if (GameEntry.Setting.HasSetting(SaveRoomListKey) && m_RoomList.Count <= 0)
             {
                 m_RoomList.Clear();
-                List<string> jsonList = GameEntry.Setting.GetObject<List<string>>(SavaRoomListName);
+                List<string> jsonList = GameEntry.Setting.GetObject<List<string>>(SaveRoomListKey);
                 foreach (string roomjson in jsonList)
                 {
                     Log.Info(roomjson);
@@ -338,15 +338,15 @@ namespace MyGame
                     jsons[i] = String.Empty;
                 }
             }
-            GameEntry.Setting.SetObject<string[]>(SavaCollectCardArrayName, jsons);
+            GameEntry.Setting.SetObject<string[]>(SaveCollectCardArrayKey, jsons);
         }
 
         // 获取智慧通关收集情况
         bool LoadMainMenuCollectCards()
         {
-            if (GameEntry.Setting.HasSetting(SavaCollectCardArrayName))
+            if (GameEntry.Setting.HasSetting(SaveCollectCardArrayKey))
             {
-                string[] jsons = GameEntry.Setting.GetObject<string[]>(SavaCollectCardArrayName);
+                string[] jsons = GameEntry.Setting.GetObject<string[]>(SaveCollectCardArrayKey);
                 // Slot i of the save fills slot i of the fixed three-element array, and empty
                 // strings are passed through as saved.
                 for (int i = 0; i < jsons.Length; i++)
@@ -368,17 +368,17 @@ namespace MyGame
                 jsons[i] = m_GameAllCardsList[i].ToJson();
             }
 
-            GameEntry.Setting.SetObject<string[]>(SavaGameAllCardsName, jsons);
+            GameEntry.Setting.SetObject<string[]>(SaveGameAllCardsKey, jsons);
         }
 
         // 获取卡片收集数据列表
         bool LoadGameAllCards()
         {
-            if (GameEntry.Setting.HasSetting(SavaGameAllCardsName))
+            if (GameEntry.Setting.HasSetting(SaveGameAllCardsKey))
             {
                 // Replaces the in-memory list with the saved one.
                 m_GameAllCardsList.Clear();
-                List<string> jsons = GameEntry.Setting.GetObject<List<string>>(SavaGameAllCardsName);
+                List<string> jsons = GameEntry.Setting.GetObject<List<string>>(SaveGameAllCardsKey);
                 foreach (string json in jsons)
                 {
                     Log.Info(json);

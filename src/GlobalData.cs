@@ -21,7 +21,7 @@ namespace MyGame
         /// 2 days, 172800 s.
         /// </summary>
         public static readonly int ChallengeRoomActivityMaxTime = 8 * 60;
-        public static readonly int AnserMaxTime = 20;
+        public static readonly int AnswerMaxTime = 20;
 
         // 游戏数值
         public static readonly float MaxStar = 3;

@@ -16,7 +16,7 @@ namespace MyGame
     /// </summary>
     public class HttpBase
     {
-        protected int m_SerialId = -1;
+        protected int m_ConnectFormSerialId = -1;
         // The request last sent; every HttpBase hears every web request event.
         private int m_WebRequestSerialId = 0;
         protected int m_FailureCount = 0;
@@ -44,7 +44,7 @@ namespace MyGame
         }
 
         /// <summary>
-        /// The connect form is opened only once per instance, guarded by m_SerialId == -1.
+        /// The connect form is opened only once per instance, guarded by m_ConnectFormSerialId == -1.
         /// </summary>
         protected void Init(string name, CallBack success, CallBack failure)
         {
@@ -53,9 +53,9 @@ namespace MyGame
             m_FailureAction = failure;
             GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
             GameEntry.Event.Subscribe(WebRequestFailureEventArgs.EventId, OnWebRequestFailure);
-            if (m_SerialId == -1)
+            if (m_ConnectFormSerialId == -1)
             {
-                m_SerialId = UIExtension.OpenUIForm(GameEntry.UI, UIFormId.ConnectForm, this).Value;
+                m_ConnectFormSerialId = UIExtension.OpenUIForm(GameEntry.UI, UIFormId.ConnectForm, this).Value;
             }
         }
 
@@ -82,7 +82,7 @@ namespace MyGame
             // The connect form is closed only when a success callback exists.
             if (m_SuccessAction != null)
             {
-                GameEntry.UI.CloseUIForm(m_SerialId);
+                GameEntry.UI.CloseUIForm(m_ConnectFormSerialId);
                 m_SuccessAction(response, ne.UserData);
             }
             else
@@ -133,7 +133,7 @@ namespace MyGame
         /// </summary>
         private void ReLogin(string response, object userData)
         {
-            GameEntry.UI.CloseUIForm(m_SerialId);
+            GameEntry.UI.CloseUIForm(m_ConnectFormSerialId);
             var dialogParams = new DialogParams()
             {
                 Mode = 1,

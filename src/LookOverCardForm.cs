@@ -21,9 +21,9 @@ namespace MyGame
         protected override void OnInit(object userData)
         {
             base.OnInit(userData);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_BackBtn), go => { Close(); });
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_ShareBtn), OnClickShare);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_ReplaceBtn), OnClickReplace);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_BackBtn), go => { Close(); });
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_ShareBtn), OnClickShare);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_ReplaceBtn), OnClickReplace);
         }
 
         /// <summary>

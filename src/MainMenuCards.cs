@@ -27,11 +27,11 @@ namespace MyGame
         /// </summary>
         private void Awake()
         {
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.gameObject), OnClickCard);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.gameObject), OnClickCard);
         }
 
         /// <summary>
-        /// Reads m_CollectCardData every frame, so UserData must have been called before this
+        /// Reads m_CollectCardData every frame, so SetData must have been called before this
         /// component is enabled.
         /// </summary>
         private void Update()
@@ -54,10 +54,10 @@ namespace MyGame
             m_Flag.enabled = m_CollectCardData.IsTimerFinish;
         }
 
-        public void UserData(CollectCardData userData1, MainMenuForm userData2)
+        public void SetData(CollectCardData cardData, MainMenuForm mainMenuForm)
         {
-            m_CollectCardData = userData1;
-            m_MainMenuForm      = userData2;
+            m_CollectCardData = cardData;
+            m_MainMenuForm      = mainMenuForm;
             Init();
         }
 
@@ -105,7 +105,7 @@ namespace MyGame
                 Log.Info("替换");
                 
                 //有没有card替换
-                bool reopFormat = false;
+                bool hasUnplacedCard = false;
                 // The picker opens only if at least one owned card is not already in a slot.
                 // Otherwise it would have nothing to list, so the preview opens instead.
                 var haveList = GameEntry.GM.GameAllCardsList.FindAll(x => x.IsHave);
@@ -113,11 +113,11 @@ namespace MyGame
                 {
                     if (!IsMainMenuCard(item.Id))
                     {
-                        reopFormat = true;
+                        hasUnplacedCard = true;
                     }
                 }
                 
-                if (reopFormat)
+                if (hasUnplacedCard)
                 {
                     GameEntry.UI.OpenUIForm(UIFormId.SelectHaveCardForm, this);
                 }

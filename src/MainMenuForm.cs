@@ -75,7 +75,7 @@ namespace MyGame
 
             EventTriggerListener.Get(m_NewGameBtn).AddClick(OnClickNewGame);
             EventTriggerListener.Get(m_MarathonGameBtn).AddClick(OnClickMarathonGame);
-            EventTriggerListener.Get(m_DuelGameBtn).AddClick(OnClickmDuelGame);
+            EventTriggerListener.Get(m_DuelGameBtn).AddClick(OnClickDuelGame);
 
             EventTriggerListener.Get(m_AddLifeBtn).AddClick(OnClickAddLife);
             EventTriggerListener.Get(m_AddDiamondBtn).AddClick(OnClickAddDiamond);
@@ -230,7 +230,7 @@ namespace MyGame
             GameEntry.Reporter.SoloClick();
         }
 
-        private void OnClickmDuelGame(GameObject go)
+        private void OnClickDuelGame(GameObject go)
         {
             Close();
             m_ProcedureMenu.EnterNextProcedure();
@@ -287,7 +287,7 @@ namespace MyGame
         private void CreateYourItems()
         {
             int itemCount = 0;
-            m_YourNodeData.SetItemHigh(150);
+            m_YourNodeData.SetItemHeight(150);
             for (int i = 0; i < GameEntry.GM.RoomList.Count; i++)
             {
                 if (GameEntry.GM.RoomList[i].CurRoomState == RoomStateType.UnderWay)
@@ -305,7 +305,7 @@ namespace MyGame
                 }
             }
 
-            m_YourNodeData.SetPanelHigh(itemCount);
+            m_YourNodeData.SetPanelHeight(itemCount);
             m_YourNodeData.SetActive(itemCount > 0);
         }
 
@@ -314,19 +314,19 @@ namespace MyGame
             // The card strip always takes a single 300-high row, whatever the number of cards, and
             // it is never hidden. Cards are instanced at once from the template rather than
             // loaded.
-            m_CollectCardData.SetItemHigh(300);
+            m_CollectCardData.SetItemHeight(300);
             for (int i = 0; i < GameEntry.GM.CollectCardArray.Length; i++)
             {
                 MainMenuCards mainMenuCard = m_CollectCardData.Instance(m_TemplateMainmenuCard, GameEntry.GM.CollectCardArray[i], this);
             }
 
-            m_CollectCardData.SetPanelHigh(1);
+            m_CollectCardData.SetPanelHeight(1);
         }
 
         private void CreateTheirItems()
         {
             int itemCount = 0;
-            m_TheirNodeData.SetItemHigh(150);
+            m_TheirNodeData.SetItemHeight(150);
             for (int i = 0; i < GameEntry.GM.RoomList.Count; i++)
             {
                 if (GameEntry.GM.RoomList[i].CurRoomState == RoomStateType.WaitingCompetr)
@@ -342,14 +342,14 @@ namespace MyGame
                 }
             }
 
-            m_TheirNodeData.SetPanelHigh(itemCount);
+            m_TheirNodeData.SetPanelHeight(itemCount);
             m_TheirNodeData.SetActive(itemCount > 0);
         }
 
         private void CreateEndItems()
         {
             int itemCount = 0;
-            m_EndNodeData.SetItemHigh(150);
+            m_EndNodeData.SetItemHeight(150);
             for (int i = 0; i < GameEntry.GM.RoomList.Count; i++)
             {
                 if (GameEntry.GM.RoomList[i].CurRoomState == RoomStateType.CloseRoom)
@@ -364,7 +364,7 @@ namespace MyGame
                 }
             }
 
-            m_EndNodeData.SetPanelHigh(itemCount);
+            m_EndNodeData.SetPanelHeight(itemCount);
             m_EndNodeData.SetActive(itemCount > 0);
         }
 
@@ -375,17 +375,17 @@ namespace MyGame
         /// </summary>
         private void OffsetY()
         {
-            float yourItemsPanelHigh = m_YourNodeData.IsActive ? m_YourNodeData.PanalHigh : 0;
-            float theirItemsPanelHigh = m_TheirNodeData.IsActive ? m_TheirNodeData.PanalHigh : 0;
+            float yourItemsPanelHeight = m_YourNodeData.IsActive ? m_YourNodeData.PanelHeight : 0;
+            float theirItemsPanelHeight = m_TheirNodeData.IsActive ? m_TheirNodeData.PanelHeight : 0;
 
-            m_CollectCardData.SetOffsetY(yourItemsPanelHigh);
-            m_TheirNodeData.SetOffsetY(yourItemsPanelHigh + m_CollectCardData.PanalHigh);
-            m_EndNodeData.SetOffsetY(yourItemsPanelHigh + m_CollectCardData.PanalHigh + theirItemsPanelHigh);
+            m_CollectCardData.SetOffsetY(yourItemsPanelHeight);
+            m_TheirNodeData.SetOffsetY(yourItemsPanelHeight + m_CollectCardData.PanelHeight);
+            m_EndNodeData.SetOffsetY(yourItemsPanelHeight + m_CollectCardData.PanelHeight + theirItemsPanelHeight);
 
             // The content height adds the pivot's distance plus all four panel heights, whether or
             // not a section is active.
-            float contentHigh = Mathf.Abs(m_PivotRTS.anchoredPosition.y) + m_YourNodeData.PanalHigh + m_CollectCardData.PanalHigh + m_TheirNodeData.PanalHigh + m_EndNodeData.PanalHigh;
-            m_ContentRTS.sizeDelta = new Vector2(0, contentHigh);
+            float contentHeight = Mathf.Abs(m_PivotRTS.anchoredPosition.y) + m_YourNodeData.PanelHeight + m_CollectCardData.PanelHeight + m_TheirNodeData.PanelHeight + m_EndNodeData.PanelHeight;
+            m_ContentRTS.sizeDelta = new Vector2(0, contentHeight);
         }
 
         public void SetCurrency()

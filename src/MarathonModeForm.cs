@@ -82,16 +82,16 @@ namespace MyGame
                 m_SettlementMaxCorrectNum.text = GameEntry.GM.PlayerInfo.MarathonMaxCorrect.ToString();
                 m_SettlementCorrectNum.text = allCorrect.ToString();
                 // If the per-answer reward were 10, 45 correct answers would pay 450 here.
-                int reward10 = allCorrect * GlobalData.MarathonOneReward;
-                m_SettlementRewardNum.text = reward10.ToString();
+                int answerReward = allCorrect * GlobalData.MarathonOneReward;
+                m_SettlementRewardNum.text = answerReward.ToString();
                 // Integer division is done before the multiply, so only full blocks of twenty
                 // count: 39 correct gives one bonus and 40 gives two.
-                int reward20 = allCorrect / 20 * GlobalData.MarathonTwentyReward;
-                m_SettlementBonusNum.text = reward20.ToString();
-                m_SettlementAllScore.text = (reward10 + reward20).ToString();
+                int bonusReward = allCorrect / 20 * GlobalData.MarathonTwentyReward;
+                m_SettlementBonusNum.text = bonusReward.ToString();
+                m_SettlementAllScore.text = (answerReward + bonusReward).ToString();
                 // Coins are granted inside OnOpen, so every opening of the settlement page adds
                 // them.
-                GameEntry.GM.PlayerInfo.AddCoin(reward10 + reward20);
+                GameEntry.GM.PlayerInfo.AddCoin(answerReward + bonusReward);
             }
             GameEntry.Reporter.SoloShow();
         }

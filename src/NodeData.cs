@@ -17,18 +17,18 @@ namespace MyGame
 
         private List<GameObject> m_Items = new List<GameObject>();
 
-        private int m_ItemHigh;
+        private int m_ItemHeight;
 
-        private float m_PanalHigh;
+        private float m_PanelHeight;
 
         /// <summary>
-        /// Height of the panel: the row count given to SetPanelHigh times the item height.
+        /// Height of the panel: the row count given to SetPanelHeight times the item height.
         /// </summary>
-        public float PanalHigh
+        public float PanelHeight
         {
             get
             {
-                return m_PanalHigh;
+                return m_PanelHeight;
             }
         }
 
@@ -40,16 +40,16 @@ namespace MyGame
             }
         }
 
-        public void SetItemHigh(int itemHigh)
+        public void SetItemHeight(int itemHeight)
         {
-            m_ItemHigh = itemHigh;
+            m_ItemHeight = itemHeight;
         }
 
-        public void SetPanelHigh(int count)
+        public void SetPanelHeight(int count)
         {
-            m_PanalHigh = count * m_ItemHigh;
+            m_PanelHeight = count * m_ItemHeight;
             RectTransform rectTransform = (RectTransform)transform;
-            rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, m_PanalHigh);
+            rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, m_PanelHeight);
         }
 
         public void SetActive(bool active)
@@ -69,10 +69,10 @@ namespace MyGame
         public PlayerItem Instance(GameObject go, RoomData roomData, MainMenuForm mainMenuForm)
         {
             RectTransform rectTransform = AddItem(go);
-            rectTransform.anchoredPosition = new Vector2(0f, -(m_Items.Count - 1) * m_ItemHigh);
+            rectTransform.anchoredPosition = new Vector2(0f, -(m_Items.Count - 1) * m_ItemHeight);
 
             PlayerItem playerItem = go.GetOrAddComponent<PlayerItem>();
-            playerItem.UserData(roomData, mainMenuForm);
+            playerItem.SetData(roomData, mainMenuForm);
             return playerItem;
         }
 
@@ -88,7 +88,7 @@ namespace MyGame
             rectTransform.anchoredPosition = new Vector2((m_Items.Count - 1) * CardWidth, 0f);
 
             MainMenuCards mainMenuCards = go.GetOrAddComponent<MainMenuCards>();
-            mainMenuCards.UserData(collectCardData, mainMenuForm);
+            mainMenuCards.SetData(collectCardData, mainMenuForm);
             return mainMenuCards;
         }
 

@@ -69,7 +69,7 @@ namespace MyGame
             if (m_curRoom.GameMode == GameModeType.ClassicMode)
                 ClassicModeSelectSubject();
             else if (m_curRoom.GameMode == GameModeType.ChallengeMode)
-                ChallegngModeSelectSubject();
+                ChallengeModeSelectSubject();
         }
 
         // 在AI角色完全启动时，由其进入好友房间后，随机选择科目
@@ -207,7 +207,7 @@ namespace MyGame
             return m_curRoom.OpponentIsAllCollect() || m_curRoom.Round > GlobalData.MaxClassicRound;
         }
 
-        private void ChallegngModeSelectSubject()
+        private void ChallengeModeSelectSubject()
         {
             // The whole challenge is answered in one call. There is no per-question timing.
             for (int i = 0; i < GlobalData.MaxChallengeRound; i++)
@@ -262,12 +262,12 @@ namespace MyGame
         {
             // Only the deadline and star count are saved. After a reload m_RunDone is false, so
             // the turn runs once the saved deadline passes.
-            var Dict = new System.Collections.Generic.Dictionary<string, object>
+            var dict = new System.Collections.Generic.Dictionary<string, object>
             {
                 {"AnswerTime", m_answerTime},
                 {"CurStarNum", m_ClassicModeCurStarNum}
             };
-            return MiniJson.Serialize(Dict);
+            return MiniJson.Serialize(dict);
         }
 
         // 反序列化下一轮数据

@@ -108,7 +108,7 @@ namespace MyGame
         /// This is the settings key prefix, and the player ID is appended to it. For example,
         /// player 7 is stored under "Answer.PlayerInfo7".
         /// </summary>
-        private const string SavaName = "Answer.PlayerInfo";
+        private const string SaveKeyPrefix = "Answer.PlayerInfo";
 
         /// <summary>
         /// Takes the next ID from the shared counter, so instances made this way get distinct IDs
@@ -210,7 +210,7 @@ namespace MyGame
         {
             string json = ToJson();
 
-            string name = SavaName + m_PlayerID;
+            string name = SaveKeyPrefix + m_PlayerID;
             GameEntry.Setting.SetString(name, json);
         }
 
@@ -220,7 +220,7 @@ namespace MyGame
         /// </summary>
         public void LoadData()
         {
-            string name = SavaName + m_PlayerID;
+            string name = SaveKeyPrefix + m_PlayerID;
 
             if (GameEntry.Setting.HasSetting(name))
             {
@@ -286,18 +286,18 @@ namespace MyGame
             // leaves the profile partly overwritten.
             var dict = (Dictionary<string, object>)MiniJson.Deserialize(json);
 
-            var SPuccess = dict["SubjectPerformanceSuccess"] as Dictionary<string, object>;
+            var successBySubject = dict["SubjectPerformanceSuccess"] as Dictionary<string, object>;
 
-            foreach (var s in SPuccess)
+            foreach (var s in successBySubject)
             {
                 // Each key must be a SubjectType name, or Enum.Parse throws.
                 var type = (SubjectType)Enum.Parse(typeof(SubjectType), s.Key);
                 m_SubjectPerformanceSuccess[type] = Convert.ToInt32(s.Value);
             }
 
-            var SPFailed = dict["SubjectPerformanceFailed"] as Dictionary<string, object>;
+            var failedBySubject = dict["SubjectPerformanceFailed"] as Dictionary<string, object>;
 
-            foreach (var s in SPFailed)
+            foreach (var s in failedBySubject)
             {
                 var type = (SubjectType)Enum.Parse(typeof(SubjectType), s.Key);
                 m_SubjectPerformanceFailed[type] = Convert.ToInt32(s.Value);
@@ -392,7 +392,7 @@ namespace MyGame
         /// 消耗金币
         /// </summary>
         /// <param name="useNum"></param>
-        public void UsedCoin(int useNum, GameFrameworkAction success, GameFrameworkAction failed)
+        public void UseCoin(int useNum, GameFrameworkAction success, GameFrameworkAction failed)
         {
             // The coins are spent only when the balance stays at zero or above. On failure nothing
             // changes and nothing is saved.
@@ -480,7 +480,7 @@ namespace MyGame
             SaveData();
         }
 
-        public void UsedPropChance(GameFrameworkAction success, GameFrameworkAction failed)
+        public void UsePropChance(GameFrameworkAction success, GameFrameworkAction failed)
         {
             // This saves on both outcomes, even when nothing changed.
             if (m_PropChance > 0)
@@ -578,7 +578,7 @@ namespace MyGame
         /// <summary>
         /// The total number of recorded answers, correct plus wrong.
         /// </summary>
-        public int AnswerTolatNum
+        public int AnswerTotalNum
         {
             get
             {

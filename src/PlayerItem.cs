@@ -5,7 +5,7 @@ namespace MyGame
     using UnityEngine.UI;
 
     /// <summary>
-    /// One room row in the main menu list. UserData must be called before the first frame update,
+    /// One room row in the main menu list. SetData must be called before the first frame update,
     /// since UpdateFrame and OnClick read m_RoomData without a null check.
     /// </summary>
     public class PlayerItem : XMonoBehavior
@@ -43,7 +43,7 @@ namespace MyGame
 
         protected override void OnAwake()
         {
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(gameObject), OnClick, true);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(gameObject), OnClick, true);
         }
 
 
@@ -85,11 +85,11 @@ namespace MyGame
             }
         }
 
-        public void UserData(RoomData userData1, MainMenuForm userData2)
+        public void SetData(RoomData roomData, MainMenuForm mainMenuForm)
         {
-            m_RoomData = userData1;
+            m_RoomData = roomData;
 
-            m_MainMenuForm = userData2;
+            m_MainMenuForm = mainMenuForm;
 
             // Names the object after the room, e.g. "Room - 12".
             gameObject.name = string.Format("Room - {0}", m_RoomData.RoomID);
@@ -114,7 +114,7 @@ namespace MyGame
                 {
                     m_Round.text = GameEntry.Localization.GetString("PlayerItem.Round", m_RoomData.Round);
 
-                    m_Score.text = string.Format("{0} - {1}", m_RoomData.PlayerCollectNum(), m_RoomData.OpponentIsCollectNum());
+                    m_Score.text = string.Format("{0} - {1}", m_RoomData.PlayerCollectNum(), m_RoomData.OpponentCollectNum());
                 }
                 else if (m_RoomData.GameMode == GameModeType.ChallengeMode)
                 {
@@ -147,7 +147,7 @@ namespace MyGame
             // Marathon and duel rooms keep whatever score text they already had.
             if (m_RoomData.GameMode == GameModeType.ClassicMode)
             {
-                m_Score.text = string.Format("{0} - {1}", m_RoomData.PlayerCollectNum(), m_RoomData.OpponentIsCollectNum());
+                m_Score.text = string.Format("{0} - {1}", m_RoomData.PlayerCollectNum(), m_RoomData.OpponentCollectNum());
             }
             else if (m_RoomData.GameMode == GameModeType.ChallengeMode)
             {

@@ -32,8 +32,8 @@ namespace MyGame
         protected override void OnInit(object userData)
         {
             base.OnInit(userData);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_BackBtn), OnClickBack);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_MoreCardBtn), ClickMoreCard);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_BackBtn), OnClickBack);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_MoreCardBtn), ClickMoreCard);
         }
 
         protected override void OnOpen(object userData)

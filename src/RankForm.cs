@@ -28,9 +28,9 @@ namespace MyGame
             m_PlayerScore.text = GameEntry.Localization.GetString("RankForm.Score", playerInfo.Score);
             // Accuracy is 0 before any answer, which avoids a division by zero.
             float accuracy = 0;
-            if (playerInfo.AnswerTolatNum != 0)
+            if (playerInfo.AnswerTotalNum != 0)
             {
-                accuracy = playerInfo.AnswerSuccessNum / (float)playerInfo.AnswerTolatNum;
+                accuracy = playerInfo.AnswerSuccessNum / (float)playerInfo.AnswerTotalNum;
             }
             m_PlayerAccuracy.text = GameEntry.Localization.GetString("RankForm.Accuracy", accuracy.ToString("P0"));
         }

@@ -82,7 +82,7 @@ namespace MyGame
         /// <summary>
         /// 存储临时得题目主题的题目
         /// </summary>
-        private List<DRQuestionQueue> m_SubjectQusetionsTemp;
+        private List<DRQuestionQueue> m_SubjectQuestionsTemp;
 
         /// <summary>
         /// 记录房间最大时间
@@ -126,7 +126,7 @@ namespace MyGame
 
             m_GameSelectCharacterType = GameSelectCharacterType.ChooseCharacter;
 
-            m_SubjectQusetionsTemp = new List<DRQuestionQueue>();
+            m_SubjectQuestionsTemp = new List<DRQuestionQueue>();
             m_RoomID = roomID;
             m_TimerUtility = new TimerUtility(time, false);
             // Timeout closes the room and fires a refresh with this room as sender and data.
@@ -257,10 +257,10 @@ namespace MyGame
         public void SetLanguageQues(LanguageType language) {
             m_GameLanguageType = language;
             //题库
-            IDataTable<DRQuestionQueue> dtProduct = GameEntry.DataTable.GetDataTable<DRQuestionQueue>();
+            IDataTable<DRQuestionQueue> dtQuestionQueue = GameEntry.DataTable.GetDataTable<DRQuestionQueue>();
             // Must run before RandomQuestion, which reads this array. A language with no rows
             // yields an empty array, and RandomQuestion then logs a warning.
-            m_DRQuestionQueue = dtProduct.GetAllDataRows(dr => dr.Language == (int)language);
+            m_DRQuestionQueue = dtQuestionQueue.GetAllDataRows(dr => dr.Language == (int)language);
         }
 
         /// <summary>
@@ -463,7 +463,7 @@ namespace MyGame
         /// 对手当前收集的题目主题数量
         /// </summary>
         /// <returns></returns>
-        public int OpponentIsCollectNum() {
+        public int OpponentCollectNum() {
             int collectNum = 0;
             for (int i = 0; i < m_OpponentCollect.Length; i++) {
                 if (m_OpponentCollect[i] == 1) {
@@ -492,7 +492,7 @@ namespace MyGame
         /// </summary>
         public void ClassicModeSettle() {
             int playerCollectNum = PlayerCollectNum();
-            int opponentCollectNum = OpponentIsCollectNum();
+            int opponentCollectNum = OpponentCollectNum();
 
             if (playerCollectNum > opponentCollectNum) {
                 GameEntry.GM.PlayerInfo.Win();
@@ -581,7 +581,7 @@ namespace MyGame
         /// 添加总时间
         /// </summary>
         /// <param name="time">答题所用时间</param>
-        public void AddTotalTima(int time, bool isCorrect) {
+        public void AddTotalTime(int time, bool isCorrect) {
             m_AnswerTotalTime += time;
             AddAnswerCorrect(isCorrect);
         }
@@ -625,15 +625,15 @@ namespace MyGame
         /// <param name="subjectType"></param>
         public DRQuestionQueue RandomQuestion(SubjectType subjectType) {
             if (m_DRQuestionQueue.Length > 0) {
-                m_SubjectQusetionsTemp.Clear();
-                m_SubjectQusetionsTemp.AddRange(m_DRQuestionQueue);
-                List<DRQuestionQueue> subjectQusetions = m_SubjectQusetionsTemp.FindAll(x => {
+                m_SubjectQuestionsTemp.Clear();
+                m_SubjectQuestionsTemp.AddRange(m_DRQuestionQueue);
+                List<DRQuestionQueue> subjectQuestions = m_SubjectQuestionsTemp.FindAll(x => {
                     return x.Type == (int)subjectType;
                 });
 
-                // The upper bound is exclusive, so index stays within subjectQusetions.
-                int index = GameFramework.Utility.Random.GetRandom(0, subjectQusetions.Count);
-                return subjectQusetions.Count > 0 ? subjectQusetions[index] : null;
+                // The upper bound is exclusive, so index stays within subjectQuestions.
+                int index = GameFramework.Utility.Random.GetRandom(0, subjectQuestions.Count);
+                return subjectQuestions.Count > 0 ? subjectQuestions[index] : null;
             }
             Log.Warning("根据语言找题库出错！！！");
             return null;

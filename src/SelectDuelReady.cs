@@ -83,7 +83,7 @@ namespace MyGame
         {
             // The ticket is spent before the duel starts; on a shortage nothing is spent and the
             // "more coins" offer opens instead.
-            GameEntry.GM.PlayerInfo.UsedCoin(m_GameTicket, EnterDuelGame, () =>
+            GameEntry.GM.PlayerInfo.UseCoin(m_GameTicket, EnterDuelGame, () =>
             {
                 UIExtension.OpenUIForm(GameEntry.UI, UIFormId.AdvertiseForm,
                     new AdvertiseParams

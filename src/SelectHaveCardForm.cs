@@ -26,7 +26,7 @@ namespace MyGame
         protected override void OnInit(object userData)
         {
             base.OnInit(userData);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_BackBtn), (go) =>
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_BackBtn), (go) =>
             {
                 Close();
             });
@@ -71,13 +71,13 @@ namespace MyGame
                     continue;
                 }
                 
-                var serverBtn = CreateServerButton();
+                var cardBtn = CreateCardButton();
                 // Instantiate copies the template's active state, so each clone is switched on
                 // explicitly.
-                serverBtn.gameObject.SetActive(true);
-                serverBtn.SetCard(allHaveCards[i]);
-                serverBtn.m_OnClickEvent += OnClickCard;
-                m_CardsList.Add(serverBtn);
+                cardBtn.gameObject.SetActive(true);
+                cardBtn.SetCard(allHaveCards[i]);
+                cardBtn.m_OnClickEvent += OnClickCard;
+                m_CardsList.Add(cardBtn);
             }
         }
 
@@ -103,7 +103,7 @@ namespace MyGame
             Close();
         }
         
-        private CardButton CreateServerButton()
+        private CardButton CreateCardButton()
         {
             var btn = Instantiate(m_TemplateCardButton);
             var trans = btn.GetComponent<Transform>();

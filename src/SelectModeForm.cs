@@ -88,21 +88,21 @@ namespace MyGame
             // toggle is wired, to Random.
             this.m_ModeGroup[0].onValueChanged.AddListener((IsOn) =>
             {
-                OnValueChangeModel(IsOn, GameModeType.ClassicMode);
+                OnValueChangeMode(IsOn, GameModeType.ClassicMode);
             });
 
             this.m_ModeGroup[1].onValueChanged.AddListener((IsOn) =>
             {
-                OnValueChangeModel(IsOn, GameModeType.ChallengeMode);
+                OnValueChangeMode(IsOn, GameModeType.ChallengeMode);
             });
 
             this.m_OpponentGroup[0].onValueChanged.AddListener((IsOn) =>
             {
-                OnValueChangeOpponentl(IsOn, OpponentType.Random);
+                OnValueChangeOpponent(IsOn, OpponentType.Random);
             });
 
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.m_BackBtn), OnClickBack);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.m_EnterGameBtn), OnClickEnterGame);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.m_BackBtn), OnClickBack);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.m_EnterGameBtn), OnClickEnterGame);
 
             // These defaults are set without reading the toggles. They must match the toggles that
             // start on in the scene, or the stored choice differs from what is shown until the
@@ -138,7 +138,7 @@ namespace MyGame
             }
         }
 
-        private void OnValueChangeModel(bool IsOn, GameModeType mode)
+        private void OnValueChangeMode(bool IsOn, GameModeType mode)
         {
             if (IsOn)
             {
@@ -156,7 +156,7 @@ namespace MyGame
             }
         }
 
-        private void OnValueChangeOpponentl(bool IsOn, OpponentType opponent)
+        private void OnValueChangeOpponent(bool IsOn, OpponentType opponent)
         {
             if (IsOn)
             {

@@ -44,7 +44,7 @@ namespace MyGame
             this.m_sound.onValueChanged.AddListener(OnSoundMuteChanged);
             this.m_soundUI.onValueChanged.AddListener(OnUISoundMuteChanged);
 
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.m_backBtn), OnClick);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.m_backBtn), OnClick);
         }
 
         protected override void OnOpen(object userData)

@@ -129,14 +129,14 @@ namespace MyGame
         {
             base.OnInit(userData);
 
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.m_ClassicShareBtn), OnClickShare);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.m_ClassicStartBtn), OnClickStart);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.m_ClassicCloseBtn), OnClickClose);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.m_ChallengeAgainGameBtn), OnClickAgainGame);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.m_ChallengeCloseBtn), OnClickClose);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.m_WaitingCompetrCloseBtn), OnClickClose);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.m_ClassicShareBtn), OnClickShare);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.m_ClassicStartBtn), OnClickStart);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.m_ClassicCloseBtn), OnClickClose);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.m_ChallengeAgainGameBtn), OnClickAgainGame);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.m_ChallengeCloseBtn), OnClickClose);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.m_WaitingCompetrCloseBtn), OnClickClose);
 
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(this.m_StatisticsBtn), OnClassicsStatistics);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(this.m_StatisticsBtn), OnClickStatistics);
         }
 
         protected override void OnOpen(object userData)
@@ -201,7 +201,7 @@ namespace MyGame
                     }
                     else if (m_RoomData.CurRoomState == RoomStateType.WaitingCompetr)
                     {
-                        ChallengeWaitingComponent();
+                        ChallengeWaitingCompetitor();
                     }
                     break;
                 case GameModeType.MarathonMode:
@@ -250,7 +250,7 @@ namespace MyGame
 
             // Shows the player's count first and the opponent's second; for example, 5 and 3 give
             // "5-3".
-            m_ClassicScore.text = string.Format("{0}-{1}", m_RoomData.PlayerCollectNum(), m_RoomData.OpponentIsCollectNum());
+            m_ClassicScore.text = string.Format("{0}-{1}", m_RoomData.PlayerCollectNum(), m_RoomData.OpponentCollectNum());
 
             // Share and start are hidden every time the classic panel is filled.
             m_ClassicShareBtn.SetActive(false);
@@ -258,7 +258,7 @@ namespace MyGame
 
         }
 
-        private void ClassicWaitingCompetr()
+        private void ClassicWaitingCompetitor()
         {
             m_ClassicCalcRoot.gameObject.SetActive(true);
             m_ChallengeCalcRoot.SetActive(false);
@@ -266,7 +266,7 @@ namespace MyGame
             ClassicSettlement();
         }
 
-        private void OnClassicsStatistics(GameObject go)
+        private void OnClickStatistics(GameObject go)
         {
             GameEntry.UI.OpenUIForm(UIFormId.StatisticsForm, m_RoomData);
         }
@@ -324,7 +324,7 @@ namespace MyGame
             m_ChallengeAgainGameBtn.SetActive(false);
         }
 
-        private void ChallengeWaitingComponent()
+        private void ChallengeWaitingCompetitor()
         {
             m_ClassicCalcRoot.gameObject.SetActive(false);
             m_ChallengeCalcRoot.SetActive(false);

@@ -43,9 +43,9 @@ namespace MyGame
         {
             base.OnAwake();
 
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_AgainChanceBtn), OnClickChance);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_EnterGameBtn), OnClickEnterGame);
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_EnterGameCenterBtn), OnClickEnterGame);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_AgainChanceBtn), OnClickChance);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_EnterGameBtn), OnClickEnterGame);
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_EnterGameCenterBtn), OnClickEnterGame);
         }
 
         public void OpenForm(SubjectType subject)

@@ -27,7 +27,7 @@ namespace MyGame
         {
             base.OnInit(userData);
 
-            EventTriggerListerExtren.AddClick(EventTriggerListener.Get(m_CloseBtn), (GameObject go) => { Close(); });
+            EventTriggerListenerExtensions.AddClick(EventTriggerListener.Get(m_CloseBtn), (GameObject go) => { Close(); });
         }
 
         protected override void OnOpen(object userData)

@@ -21,22 +21,22 @@ namespace MyGame
         {
             base.OnAwake();
 
-            EventTriggerListener.Get(m_ChooseCharacterBtn).AddClick(ChooseCharacterBtn);
-            EventTriggerListener.Get(m_StealCharacterBtn).AddClick(StealCharacter);
+            EventTriggerListener.Get(m_ChooseCharacterBtn).AddClick(OnClickChooseCharacter);
+            EventTriggerListener.Get(m_StealCharacterBtn).AddClick(OnClickStealCharacter);
         }
 
         /// <summary>
         /// Both callbacks are replaced on every open. Either may be null, and then its button only
         /// closes the panel.
         /// </summary>
-        public void OpenForm(GameFrameworkAction<GameSelectCharacterType> Choose, GameFrameworkAction<GameSelectCharacterType> Steal)
+        public void OpenForm(GameFrameworkAction<GameSelectCharacterType> onChoose, GameFrameworkAction<GameSelectCharacterType> onSteal)
         {
             gameObject.SetActive(true);
-            m_ChooseCharacterAction = Choose;
-            m_StealCharacterAction = Steal;
+            m_ChooseCharacterAction = onChoose;
+            m_StealCharacterAction = onSteal;
         }
 
-        private void ChooseCharacterBtn(GameObject go)
+        private void OnClickChooseCharacter(GameObject go)
         {
             // Close runs before the callback, so the callback sees the panel already closing.
             Close(true);
@@ -46,7 +46,7 @@ namespace MyGame
             }
         }
 
-        private void StealCharacter(GameObject go)
+        private void OnClickStealCharacter(GameObject go)
         {
             Close(true);
             if (m_StealCharacterAction != null)
