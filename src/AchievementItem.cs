@@ -54,19 +54,19 @@ namespace MyGame
                 m_Progress.text = curVal.ToString("P0");
                 m_Award.text = m_data.AwardNum.ToString();
                 m_Progress.gameObject.SetActive(true);
-                m_AwardBg.gameObject.SetActive(true);
-                m_Done.gameObject.SetActive(false);
+                m_AwardBg.SetActive(true);
+                m_Done.SetActive(false);
             }
             else
             {
                 m_Progress.gameObject.SetActive(false);
-                m_AwardBg.gameObject.SetActive(false);
-                m_Done.gameObject.SetActive(true);
+                m_AwardBg.SetActive(false);
+                m_Done.SetActive(true);
             }
         }
 
         /// <summary>
-        /// Type codes 1–11 map to localized description keys, each formatted with Num. An unknown
+        /// Achievement types map to localized description keys, each formatted with Num. An unknown
         /// type returns the literal "{0}". The codes must stay in step with GetProgress.
         /// </summary>
         private string GetDesc(int type, int num)
@@ -74,37 +74,37 @@ namespace MyGame
             string str = "{0}";
             switch (type)
             {
-                case 1:
+                case csAchievementType.WinNum:
                     str = GameEntry.Localization.GetString("Achievement.WinGameDesc", num);
                     break;
-                case 2:
+                case csAchievementType.WinningStreak:
                     str = GameEntry.Localization.GetString("Achievement.ContinueWinGameDesc", num);
                     break;
-                case 3:
+                case csAchievementType.AnswerNum:
                     str = GameEntry.Localization.GetString("Achievement.AnswerCorrectlyDesc", num);
                     break;
-                case 4:
+                case csAchievementType.CorrectStreak:
                     str = GameEntry.Localization.GetString("Achievement.ContinueAnswerCorrectlyDesc", num);
                     break;
-                case 5:
+                case csAchievementType.Sports:
                     str = GameEntry.Localization.GetString("Achievement.SportCorrectlyDesc", num);
                     break;
-                case 6:
+                case csAchievementType.Art:
                     str = GameEntry.Localization.GetString("Achievement.ArtCorrectlyDesc", num);
                     break;
-                case 7:
+                case csAchievementType.Science:
                     str = GameEntry.Localization.GetString("Achievement.ScienceCorrectlyDesc", num);
                     break;
-                case 8:
+                case csAchievementType.History:
                     str = GameEntry.Localization.GetString("Achievement.HistoryCorrectlyDesc", num);
                     break;
-                case 9:
+                case csAchievementType.Geography:
                     str = GameEntry.Localization.GetString("Achievement.GeographyCorrectlyDesc", num);
                     break;
-                case 10:
+                case csAchievementType.Entertainment:
                     str = GameEntry.Localization.GetString("Achievement.EntertainmentCorrectlyDesc", num);
                     break;
-                case 11:
+                case csAchievementType.PlayedGame:
                     str = GameEntry.Localization.GetString("Achievement.GameDone", num);
                     break;
             }
@@ -123,39 +123,39 @@ namespace MyGame
             float curVal = 0;
             switch (type)
             {
-                case 1:
+                case csAchievementType.WinNum:
                     curVal = (float)playerInfo.WinNum / num;
                     break;
-                case 2:
+                case csAchievementType.WinningStreak:
                     // Streak achievements compare against the best streak reached, not the current
                     // one.
                     curVal = (float)playerInfo.MaxWinningStreak / num;
                     break;
-                case 3:
+                case csAchievementType.AnswerNum:
                     curVal = (float)playerInfo.AnswerSuccessNum / num;
                     break;
-                case 4:
+                case csAchievementType.CorrectStreak:
                     curVal = (float)playerInfo.MaxCorrectStreak / num;
                     break;
-                case 5:
+                case csAchievementType.Sports:
                     curVal = (float)playerInfo.GetSubjectAnswerSuccess(SubjectType.Sports) / num;
                     break;
-                case 6:
+                case csAchievementType.Art:
                     curVal = (float)playerInfo.GetSubjectAnswerSuccess(SubjectType.Art) / num;
                     break;
-                case 7:
+                case csAchievementType.Science:
                     curVal = (float)playerInfo.GetSubjectAnswerSuccess(SubjectType.Science) / num;
                     break;
-                case 8:
+                case csAchievementType.History:
                     curVal = (float)playerInfo.GetSubjectAnswerSuccess(SubjectType.History) / num;
                     break;
-                case 9:
+                case csAchievementType.Geography:
                     curVal = (float)playerInfo.GetSubjectAnswerSuccess(SubjectType.Geography) / num;
                     break;
-                case 10:
+                case csAchievementType.Entertainment:
                     curVal = (float)playerInfo.GetSubjectAnswerSuccess(SubjectType.Entertainment) / num;
                     break;
-                case 11:
+                case csAchievementType.PlayedGame:
                     curVal = (float)playerInfo.PlayedGameNum / num;
                     break;
             }

@@ -314,7 +314,7 @@ namespace MyGame
             // not carry over.
             for (int i = 0; i < m_AnswerButtonState.Length; i++)
             {
-                m_AnswerButtonState[i] = 0;
+                m_AnswerButtonState[i] = (int)ButtonState.Normal;
             }
 
             m_HasUseFreeProp = m_AnswerData.HasFreeProp;

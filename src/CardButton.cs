@@ -26,7 +26,7 @@ namespace MyGame
             m_CollectCardData = data;
             ResourceUtility.LoadUISprite(data.DRCollectCard.LightIconPath, m_Icon, true);
             ResourceUtility.LoadUISprite(GameEntry.GM.GetCurrencyPath(data.DRCollectCard.OutputType), m_Currency, true);
-            m_Num.text = string.Format("{0}", data.DRCollectCard.OutputNum);
+            m_Num.text = data.DRCollectCard.OutputNum.ToString();
             m_Time.text = string.Format("x {0}", GetTime(data.DRCollectCard.OutputTime));
         }
 

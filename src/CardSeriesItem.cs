@@ -27,7 +27,7 @@ namespace MyGame
         public void AddItem(CollectCardData cardData)
         {
             var cardItem = Instantiate<CollectCardItem>(m_CardItemTmp);
-            cardItem.gameObject.transform.SetParent(this.m_Content.gameObject.transform);
+            cardItem.transform.SetParent(m_Content);
             // Reparenting keeps the world transform, which can leave a non-unit local scale under
             // the new parent.
             cardItem.transform.localScale = Vector3.one;

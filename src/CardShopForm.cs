@@ -137,7 +137,7 @@ namespace MyGame
 			{
 				// The card goes back to its start position so the same object can run the next
 				// draw.
-				m_CurCard.transform.localPosition = new Vector3(m_CurCardPosition.x, m_CurCardPosition.y, m_CurCardPosition.z);
+				m_CurCard.transform.localPosition = m_CurCardPosition;
 				m_CurCardPosition = Vector3.zero;
 				m_CurCard = null;
 			}
@@ -151,8 +151,7 @@ namespace MyGame
 			if (m_Locked)
 				return;
 
-			var allCard = GameEntry.GM.GameAllCardsList;
-			m_CollectCardData = GetRandomUnownedCard(allCard);
+			m_CollectCardData = GetRandomUnownedCard(GameEntry.GM.GameAllCardsList);
 			// Null means every card is owned, so a shortage dialog is shown instead.
 			if(m_CollectCardData!=null)
 			{

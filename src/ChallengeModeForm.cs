@@ -60,11 +60,11 @@ namespace MyGame
             m_RoomData = (RoomData)userData;
             if (m_RoomData == null)
             {
-                Log.Warning("RoomData is invalid when open SelectSubjectForm.");
+                Log.Warning("RoomData is invalid when open ChallengeModeForm.");
             }
 
             //金币界面
-            m_CoinText.text = 300.ToString();
+            m_CoinText.text = GlobalData.ChallengeRewardCoin.ToString();
 
             InitPlayer(GameEntry.GM.PlayerInfo);
             InitOpponent(m_RoomData.OpponentPlayer);

@@ -13,12 +13,12 @@ namespace MyGame
     {
         #region 通信数据
         /// <summary>
-        /// 选人界面的数据
+        /// 正常界面的数据
         /// </summary>
         [SerializeField]
         private GameObject m_NormalRoot;
         /// <summary>
-        /// 正常界面的数据
+        /// 选人界面的数据
         /// </summary>
         [SerializeField]
         private GameObject m_SelectRoot;
@@ -101,11 +101,11 @@ namespace MyGame
         /// </summary>
         [SerializeField]
         private Image m_OpponentHeadwear;
+        #endregion
+
         /// <summary>
         /// 收集图标
         /// </summary>
-        #endregion
-
         [SerializeField]
         private Image[] m_PlayerCollectImage;
         [SerializeField]
@@ -171,7 +171,7 @@ namespace MyGame
             m_RoomData = (RoomData)userData;
             if (m_RoomData == null)
             {
-                Log.Warning("RoomData is invalid when open SelectSubjectForm.");
+                Log.Warning("RoomData is invalid when open ClassicModeForm.");
             }
 
             // These subscriptions are made on every open and removed in OnClose. Keep them paired,

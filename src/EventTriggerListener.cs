@@ -37,8 +37,7 @@ namespace MyGame
         {
             // Repeated Get calls return the same component, so handlers on one object share one
             // listener.
-            EventTriggerListener listener = go.GetOrAddComponent<EventTriggerListener>();
-            return listener;
+            return go.GetOrAddComponent<EventTriggerListener>();
         }
 
         static public EventTriggerListener Get(GameObject go, int id)

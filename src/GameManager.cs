@@ -270,7 +270,7 @@ namespace MyGame
             if (m_CurRoom == null) return null;
             // Draws an index 0..5 because GetRandom excludes the max, then casts it to
             // SubjectType.
-            SubjectType subjectType = (SubjectType)Utility.Random.GetRandom(0, 6);
+            SubjectType subjectType = (SubjectType)Utility.Random.GetRandom(0, (int)SubjectType.Random);
             return m_CurRoom.RandomQuestion(subjectType);
         }
 
@@ -579,7 +579,7 @@ namespace MyGame
         {
             // Duplicates are ignored. A new headwear is saved at once rather than waiting for
             // OnDestroy.
-            if (HaveHeadwear(headwearId) == false)
+            if (!HaveHeadwear(headwearId))
             {
                 m_CollectedHeadwears.Add(headwearId);
                 SaveCollectedHeadwears();
@@ -798,7 +798,7 @@ namespace MyGame
                 ResetPlayerFreeLife();
                 return;
             }
-            if (m_PlayerInfo.Life >= 3)
+            if (m_PlayerInfo.Life >= PlayerInfo.MaxFreeLife)
             {
                 // 生命值已达最大
                 ResetPlayerFreeLife();
@@ -808,26 +808,25 @@ namespace MyGame
             TimeSpan timeSpan = new TimeSpan(DateTime.Now.Ticks - m_PlayerInfo.LifeTime);
             // Each missing life takes 1800 s. Example: Life 1 and 3700 s elapsed gives 3700 + 1800
             // = 5500 >= 5400, so 2 lives are added to reach 3.
-            if (timeSpan.Days > 0 || timeSpan.TotalSeconds + m_PlayerInfo.Life * 1800 >= 1800 * 3)
+            if (timeSpan.Days > 0 || timeSpan.TotalSeconds + m_PlayerInfo.Life * GlobalData.FreeGenerateLifeUseSeconds >= GlobalData.FreeGenerateLifeUseSeconds * PlayerInfo.MaxFreeLife)
             {
                 // 相差1天 or lifeTime + lifeCount*1800 >= 1800*3
-                m_PlayerInfo.AddLife(3 - m_PlayerInfo.Life);
+                m_PlayerInfo.AddLife(PlayerInfo.MaxFreeLife - m_PlayerInfo.Life);
                 ResetPlayerFreeLife();
                 return;
             }
 
-            if (timeSpan.TotalSeconds + m_PlayerInfo.Life * 1800 > 1800)
+            if (timeSpan.TotalSeconds + m_PlayerInfo.Life * GlobalData.FreeGenerateLifeUseSeconds > GlobalData.FreeGenerateLifeUseSeconds)
             {
-                int addLife = (int)(timeSpan.TotalSeconds / 1800);
-                m_PlayerInfo.LifeTime += addLife * 1800 * TimeSpan.TicksPerSecond;
+                int addLife = (int)(timeSpan.TotalSeconds / GlobalData.FreeGenerateLifeUseSeconds);
+                m_PlayerInfo.LifeTime += addLife * GlobalData.FreeGenerateLifeUseSeconds * TimeSpan.TicksPerSecond;
                 m_PlayerInfo.AddLife(addLife);
-                timeSpan = TimeSpan.FromSeconds(timeSpan.TotalSeconds % 1800);
+                timeSpan = TimeSpan.FromSeconds(timeSpan.TotalSeconds % GlobalData.FreeGenerateLifeUseSeconds);
             }
 
-            int addMin = 30;
             // The timer runs for 30 minutes minus the elapsed time. Example: 600 s elapsed leaves
             // a 1200 s timer.
-            timeSpan = new TimeSpan(TimeSpan.FromMinutes(addMin).Ticks - timeSpan.Ticks);
+            timeSpan = new TimeSpan(TimeSpan.FromSeconds(GlobalData.FreeGenerateLifeUseSeconds).Ticks - timeSpan.Ticks);
 
             // Stays true until the tick fires or the refill state is reset.
             m_FreeAddingLife = true;

@@ -61,8 +61,7 @@ namespace MyGame
         public static readonly int DuelSkipMoney = 0;
 
         /// <summary>
-        /// 30 minutes. FreeAddPlayerLife uses the literal 1800 rather than this constant, so
-        /// changing one does not change the other.
+        /// 30 minutes: the time FreeAddPlayerLife takes to give back each missing life.
         /// </summary>
         public const int FreeGenerateLifeUseSeconds = 1800;
 

@@ -1,9 +1,7 @@
 using System;
 using UnityGameFramework.Runtime;
 using GameFramework;
-using System;
 using System.Text;
-using GameFramework;
 using GameFramework.Event;
 using UnityEngine.SceneManagement;
 using GameFramework.Resource;

@@ -37,7 +37,7 @@ namespace MyGame
             var cardData = userData as CollectCardData;
             if (mainCard != null)
             {
-                m_MainMenuCards = (MainMenuCards)userData;
+                m_MainMenuCards = mainCard;
                 if (m_MainMenuCards == null)
                 {
                     Log.Warning("CollectCardData is invalid when open LookOverCardForm.");
@@ -56,7 +56,7 @@ namespace MyGame
                 ResourceUtility.LoadUISprite(GameEntry.GM.GetCurrencyPath(cardData.DRCollectCard.OutputType), m_Currency, true);
                 m_CurrencyNum.text = cardData.DRCollectCard.OutputNum.ToString();
                 // OutputTime is in seconds, so it becomes hours as a float: 5400 gives 1.5.
-                m_CurrencyTime.text = GameEntry.Localization.GetString("LookOverCardForm.xEveryHours", cardData.DRCollectCard.OutputTime / (float)3600);
+                m_CurrencyTime.text = GameEntry.Localization.GetString("LookOverCardForm.xEveryHours", cardData.DRCollectCard.OutputTime / 3600f);
             }
             m_ReplaceBtn.SetActive(m_MainMenuCards != null);
 

@@ -164,7 +164,7 @@ namespace MyGame
 
             //图标
             ResourceUtility.LoadUISprite(m_CollectCardData.DRCollectCard.LightIconPath, m_Icon);
-            m_Icon.gameObject.transform.localScale = new Vector3(0.26f, 0.26f, 1f);
+            m_Icon.transform.localScale = new Vector3(0.26f, 0.26f, 1f);
 
             //Flag
             ResourceUtility.LoadUISprite(GameEntry.GM.GetCurrencyPath(m_CollectCardData.DRCollectCard.OutputType), m_Flag, false);

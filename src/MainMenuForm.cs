@@ -297,8 +297,7 @@ namespace MyGame
                     // RoomList.Count by the time an asynchronous load finishes.
                     ResourceUtility.LoadUIItem("PlayerItem", delegate (GameObject go, object userData)
                     {
-                        PlayerItem temp = m_YourNodeData.Instance(go, (RoomData)userData, this);
-                        m_PlayerItemList.Add(temp); 
+                        m_PlayerItemList.Add(m_YourNodeData.Instance(go, (RoomData)userData, this));
                     },
                                                 GameEntry.GM.RoomList[i]);
                     itemCount++;
@@ -317,7 +316,7 @@ namespace MyGame
             m_CollectCardData.SetItemHeight(300);
             for (int i = 0; i < GameEntry.GM.CollectCardArray.Length; i++)
             {
-                MainMenuCards mainMenuCard = m_CollectCardData.Instance(m_TemplateMainmenuCard, GameEntry.GM.CollectCardArray[i], this);
+                m_CollectCardData.Instance(m_TemplateMainmenuCard, GameEntry.GM.CollectCardArray[i], this);
             }
 
             m_CollectCardData.SetPanelHeight(1);
@@ -333,8 +332,7 @@ namespace MyGame
                 {
                     ResourceUtility.LoadUIItem("PlayerItem", delegate (GameObject go, object userData)
                     {
-                        PlayerItem temp = m_TheirNodeData.Instance(go, (RoomData)userData, this);
-                        m_PlayerItemList.Add(temp);
+                        m_PlayerItemList.Add(m_TheirNodeData.Instance(go, (RoomData)userData, this));
                     }, 
                         
                         GameEntry.GM.RoomList[i]);
@@ -356,8 +354,7 @@ namespace MyGame
                 {
                     ResourceUtility.LoadUIItem("PlayerItem", delegate (GameObject go, object userData)
                     {
-                        PlayerItem temp = m_EndNodeData.Instance(go, (RoomData)userData, this);
-                        m_PlayerItemList.Add(temp);
+                        m_PlayerItemList.Add(m_EndNodeData.Instance(go, (RoomData)userData, this));
                     },
                             GameEntry.GM.RoomList[i]);
                     itemCount++;
@@ -391,10 +388,9 @@ namespace MyGame
         public void SetCurrency()
         {
             m_LifeText.text = GameEntry.GM.PlayerInfo.Life.ToString();
-            // The countdown is shown only while lives are below 3.
-            m_LifeTimeText.gameObject.SetActive(GameEntry.GM.PlayerInfo.Life < 3);
-            // The countdown is truncated to whole units before formatting.
-            m_LifeTimeText.text = TimerUtility.GetTime((long)GameEntry.GM.GetCountdown());
+            // The countdown is shown only while lives are below MaxFreeLife.
+            m_LifeTimeText.gameObject.SetActive(GameEntry.GM.PlayerInfo.Life < PlayerInfo.MaxFreeLife);
+            m_LifeTimeText.text = TimerUtility.GetTime(GameEntry.GM.GetCountdown());
             m_DimandText.text = GameEntry.GM.PlayerInfo.Dimand.ToString();
             m_CoinText.text = GameEntry.GM.PlayerInfo.Coin.ToString();
         }

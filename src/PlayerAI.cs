@@ -45,15 +45,15 @@ namespace MyGame
         {
             // Seconds added to the deadline: 60 by default, 30..149 in challenge, 15..299 in
             // classic. Int Random.Range excludes the max.
-            int answerTime = 60; //  20 * 3
+            int answerTime = 60;
             if (m_curRoom.GameMode == GameModeType.ChallengeMode)
             {
                 // 挑战模式下，用于答题的时间给它们随机
-                answerTime = UnityEngine.Random.Range(30, 150); // 10s~50s
+                answerTime = UnityEngine.Random.Range(30, 150);
             }
             else if (m_curRoom.GameMode == GameModeType.ClassicMode)
             {
-                answerTime = UnityEngine.Random.Range(15, 20 * 15); // 5s~20s
+                answerTime = UnityEngine.Random.Range(15, 20 * 15);
             }
             // Example: now = 1000 s with answerTime 60 gives deadline 1061. Update fires once now
             // reaches 1061.
@@ -76,22 +76,22 @@ namespace MyGame
         private void ClassicModeSelectSubject()
         {
             // At 3 stars a character pick is forced, followed by a question from subjects 0..5.
-            if (m_ClassicModeCurStarNum == 3)
+            if (m_ClassicModeCurStarNum == GlobalData.MaxStar)
             {
                 m_curRoom.SelectOrSteal(GameSelectCharacterType.ChooseCharacter);
                 m_CharacterIndex = SelectCharacter();
-                int subType = UnityEngine.Random.Range(0, 6);
+                int subType = UnityEngine.Random.Range(0, (int)SubjectType.Random);
                 ClassicModeIssueQuestion(subType);
             }
             else
             {
                 // Draws 0..6. Only 6 triggers a character pick before a question from subjects 0..5.
                 int subType = UnityEngine.Random.Range(0, 7);
-                if (subType == 6)
+                if (subType == (int)SubjectType.Random)
                 {
                     m_curRoom.SelectOrSteal(GameSelectCharacterType.ChooseCharacter);
                     m_CharacterIndex = SelectCharacter();
-                    ClassicModeIssueQuestion(UnityEngine.Random.Range(0, 6));
+                    ClassicModeIssueQuestion(UnityEngine.Random.Range(0, (int)SubjectType.Random));
                 }
                 else
                 {
@@ -212,7 +212,7 @@ namespace MyGame
             // The whole challenge is answered in one call. There is no per-question timing.
             for (int i = 0; i < GlobalData.MaxChallengeRound; i++)
             {
-                int subType = UnityEngine.Random.Range(0, 6);
+                int subType = UnityEngine.Random.Range(0, (int)SubjectType.Random);
                 ChallengeModeIssueQuestion(subType);
             }
             if (m_curRoom != null)

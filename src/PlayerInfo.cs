@@ -129,13 +129,8 @@ namespace MyGame
             m_PropChance = 0;
             m_CorrectAnswer = 0;
             m_Life = MaxFreeLife;
-            m_Account = string.Empty;
-            m_Password = string.Empty;
-            m_PlayerName = string.Empty;
             m_PlayerHeadID = 0;
             m_Exp = 0;
-            m_Level = 1;
-            m_LifeTime = -1;
             m_PlayerID = NextPlayerId++;
         }
         /// <summary>
@@ -157,13 +152,8 @@ namespace MyGame
             m_PropChance = 0;
             m_CorrectAnswer = 0;
             m_Life = MaxFreeLife;
-            m_Account = string.Empty;
-            m_Password = string.Empty;
-            m_PlayerName = string.Empty;
             m_PlayerHeadID = 0;
             m_Exp = 0;
-            m_Level = 1;
-            m_LifeTime = -1;
 
             m_PlayerID = id;
             if (NextPlayerId <= id)
@@ -191,13 +181,10 @@ namespace MyGame
             m_PropChance = 0;
             m_CorrectAnswer = 0;
             m_Life = MaxFreeLife;
-            m_Account = string.Empty;
-            m_Password = string.Empty;
             m_PlayerName = name;
             m_PlayerHeadID = headID;
             m_Exp = 0;
             m_Level = level;
-            m_LifeTime = -1;
 
             m_PlayerID = NextPlayerId++;
         }
@@ -275,9 +262,7 @@ namespace MyGame
             };
 
 
-            string json = MiniJson.Serialize(dict);
-
-            return json;
+            return MiniJson.Serialize(dict);
         }
 
         public void FromDict(string json)

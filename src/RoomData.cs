@@ -140,7 +140,6 @@ namespace MyGame
             // Stays 0 until SetCreateRoomTime runs, which OpenRoom does last.
             m_CreateRoomTime = 0;
 
-            m_FaildNeedLookADV = true;
             m_ClassicModePlayerScore = 0;
             m_ClassicModeOpponentScore = 0;            
             m_ClassicModeCurStarNum = 0;
@@ -311,8 +310,7 @@ namespace MyGame
                 {"DuelDifficultyChoice",m_DuelDifficultyChoice },
                 {"PlayAI",m_playerAI==null?string.Empty:m_playerAI.ToJson()}
             };
-            string json = MiniJson.Serialize(dict);
-            return json;
+            return MiniJson.Serialize(dict);
         }
 
         public void FromDict(string json) {
@@ -522,7 +520,7 @@ namespace MyGame
             if (m_AnswerSuccessCount > m_OpponentAnswerSuccessCount) {
                 GameEntry.GM.PlayerInfo.Win();
                 //获得对战胜利的金币奖励
-                GameEntry.GM.PlayerInfo.AddCoin(300);
+                GameEntry.GM.PlayerInfo.AddCoin(GlobalData.ChallengeRewardCoin);
             }
             else if (m_AnswerSuccessCount < m_OpponentAnswerSuccessCount) {
                 GameEntry.GM.PlayerInfo.Lose();
@@ -563,7 +561,7 @@ namespace MyGame
                 }
             }
 
-            if ((collectNum == 3) && m_Round == 1 && m_ClassicModeIsCollectThree == false) {
+            if ((collectNum == 3) && m_Round == 1 && !m_ClassicModeIsCollectThree) {
                 if (success != null) {
                     success();
                 }

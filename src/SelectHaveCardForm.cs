@@ -38,7 +38,7 @@ namespace MyGame
             m_MainMenuCards = (MainMenuCards)userData;
             if (m_MainMenuCards == null)
             {
-                Log.Warning("CollectCardData is invalid when open LookOverCardForm.");
+                Log.Warning("MainMenuCards is invalid when open SelectHaveCardForm.");
             }
 
             InitCardsList();
@@ -61,7 +61,7 @@ namespace MyGame
 
         private void InitCardsList()
         {
-            var allHaveCards = GameEntry.GM.GameAllCardsList.FindAll(x => x.IsHave==true);
+            var allHaveCards = GameEntry.GM.GameAllCardsList.FindAll(x => x.IsHave);
             for (int i = 0; i < allHaveCards.Count; i++)
             {
                 // This is the same rule MainMenuCards uses to decide whether this form opens at

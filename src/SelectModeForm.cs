@@ -229,7 +229,7 @@ namespace MyGame
             // Any start with fewer than 3 lives does this. LifeTime is stamped with the current
             // ticks and saved before FreeAddPlayerLife is called. While FreeAddingLife is set, an
             // existing LifeTime is not overwritten.
-            if (GameEntry.GM.PlayerInfo.Life < 3 && !GameEntry.GM.FreeAddingLife)
+            if (GameEntry.GM.PlayerInfo.Life < PlayerInfo.MaxFreeLife && !GameEntry.GM.FreeAddingLife)
             {
                 GameEntry.GM.PlayerInfo.LifeTime = DateTime.Now.Ticks;
                 GameEntry.GM.PlayerInfo.SaveData();

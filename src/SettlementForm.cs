@@ -166,9 +166,9 @@ namespace MyGame
             StartCallBack = null;
             CloseCallBack = null;
             AgainGameCallBack = null;
-            m_ClassicCalcRoot.gameObject.SetActive(false);
-            m_ChallengeCalcRoot.gameObject.SetActive(false);
-            m_WaitingCompetrRoot.gameObject.SetActive(false);
+            m_ClassicCalcRoot.SetActive(false);
+            m_ChallengeCalcRoot.SetActive(false);
+            m_WaitingCompetrRoot.SetActive(false);
             base.OnClose(userData);
         }
 
@@ -260,7 +260,7 @@ namespace MyGame
 
         private void ClassicWaitingCompetitor()
         {
-            m_ClassicCalcRoot.gameObject.SetActive(true);
+            m_ClassicCalcRoot.SetActive(true);
             m_ChallengeCalcRoot.SetActive(false);
             m_WaitingCompetrRoot.SetActive(false);
             ClassicSettlement();
@@ -273,7 +273,7 @@ namespace MyGame
 
         private void ChallengeWinOrLose()
         {
-            m_ClassicCalcRoot.gameObject.SetActive(false);
+            m_ClassicCalcRoot.SetActive(false);
             m_ChallengeCalcRoot.SetActive(true);
             m_WaitingCompetrRoot.SetActive(false);
 
@@ -318,15 +318,15 @@ namespace MyGame
             ResourceUtility.LoadUISprite(GameEntry.GM.GetHeadPath(m_RoomData.OpponentPlayer.PlayerHeadID), m_ChallengeOpponentIcon, false);
             ResourceUtility.LoadUISprite(GameEntry.GM.GetHeadwearPath(m_RoomData.OpponentPlayer.PlayerHeadwearID), m_ChallengeOpponentHeadwear, false);
 
-            // The coin text is a fixed 300 and is not read from the room.
-            m_ChallengeCoin.text = 300.ToString();
+            // The coin text is the fixed challenge reward and is not read from the room.
+            m_ChallengeCoin.text = GlobalData.ChallengeRewardCoin.ToString();
 
             m_ChallengeAgainGameBtn.SetActive(false);
         }
 
         private void ChallengeWaitingCompetitor()
         {
-            m_ClassicCalcRoot.gameObject.SetActive(false);
+            m_ClassicCalcRoot.SetActive(false);
             m_ChallengeCalcRoot.SetActive(false);
             m_WaitingCompetrRoot.SetActive(true);
             if (m_RoomData == null)
