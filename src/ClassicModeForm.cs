@@ -225,7 +225,7 @@ namespace MyGame
                 // The upper bound is exclusive, so 0 to 6 is drawn and cast to SubjectType. The
                 // wheel reports where it lands through OnFinishCallback.
                 SubjectType subject = (SubjectType)Utility.Random.GetRandom(0, 7);
-                m_Turntable.OnClick(subject);
+                m_Turntable.SpinTo(subject);
 
                 SoundExtension.PlayUISound(GameEntry.Sound, 10006);
                 GameEntry.Reporter.ClassicRotateClick();

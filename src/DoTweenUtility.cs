@@ -39,13 +39,13 @@ namespace MyGame
             // Returns null when a tween is already running, so callers must check before chaining.
             if (!transform.IsTweening())
             {
-                var cog = DOTween.Sequence();
-                cog.SetDelay(delay);
+                var sequence = DOTween.Sequence();
+                sequence.SetDelay(delay);
                 // The action fires at full scale, before shrinking back. The total is delay plus
                 // 1.5 × duration.
-                cog.Append(transform.DOScale(scale, duration).SetEase(easeType).OnComplete(action));
-                cog.Append(transform.DOScale(Vector3.one, duration / 2).SetEase(easeType));
-                return cog;
+                sequence.Append(transform.DOScale(scale, duration).SetEase(easeType).OnComplete(action));
+                sequence.Append(transform.DOScale(Vector3.one, duration / 2).SetEase(easeType));
+                return sequence;
             }
             return null;
         }

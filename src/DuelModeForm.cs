@@ -78,7 +78,7 @@ namespace MyGame
 
             if (m_DuelModeParams.IsNormal)
             {
-                Turntable();
+                SpinTurntable();
             }
             else
             {
@@ -136,7 +136,7 @@ namespace MyGame
             }
         }
 
-        private void Turntable()
+        private void SpinTurntable()
         {
             //清除原先的
             m_Turntable.Clear();
@@ -145,7 +145,7 @@ namespace MyGame
             SubjectType index = (SubjectType)Utility.Random.GetRandom(0, 7);
             // The upper bound 7 is exclusive, so only the first seven SubjectType values (0 to 6)
             // can come up.
-            m_Turntable.OnClick(index);
+            m_Turntable.SpinTo(index);
         }
 
         private void Settlement()
@@ -188,7 +188,7 @@ namespace MyGame
             else
             {
                 NormalOrSpecial(true);
-                Turntable();
+                SpinTurntable();
             }
         }
 

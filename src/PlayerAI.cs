@@ -15,7 +15,7 @@ namespace MyGame
         /// <summary>
         /// Deadline in whole seconds (DateTime ticks / TicksPerSecond), not in ticks.
         /// </summary>
-        private long m_answerTime = 0L;
+        private long m_answerDeadline = 0L;
         // 剩下的星星数
         private int m_ClassicModeCurStarNum = 0;
         private bool m_RunDone;
@@ -33,10 +33,10 @@ namespace MyGame
         {
             // Runs the turn once when the deadline passes. m_RunDone blocks repeats until DoMyTurn
             // arms it again.
-            if (m_answerTime < DateTime.Now.Ticks / TimeSpan.TicksPerSecond + 1 && !m_RunDone)
+            if (m_answerDeadline < DateTime.Now.Ticks / TimeSpan.TicksPerSecond + 1 && !m_RunDone)
             {
                 m_RunDone = true;
-                StartGame();
+                PlayTurn();
             }
         }
 
@@ -57,11 +57,11 @@ namespace MyGame
             }
             // Example: now = 1000 s with answerTime 60 gives deadline 1061. Update fires once now
             // reaches 1061.
-            m_answerTime = DateTime.Now.Ticks / TimeSpan.TicksPerSecond + 1 + answerTime;
+            m_answerDeadline = DateTime.Now.Ticks / TimeSpan.TicksPerSecond + 1 + answerTime;
             m_RunDone = false;
         }
 
-        private void StartGame()
+        private void PlayTurn()
         {
             // No room means Init was never called, and the turn is dropped.
             if (m_curRoom == null)
@@ -264,7 +264,7 @@ namespace MyGame
             // the turn runs once the saved deadline passes.
             var dict = new System.Collections.Generic.Dictionary<string, object>
             {
-                {"AnswerTime", m_answerTime},
+                {"AnswerTime", m_answerDeadline},
                 {"CurStarNum", m_ClassicModeCurStarNum}
             };
             return MiniJson.Serialize(dict);
@@ -278,7 +278,7 @@ namespace MyGame
             var dict = (System.Collections.Generic.Dictionary<string, object>)MiniJson.Deserialize(json);
             // Convert accepts whatever numeric type the JSON parser produced. A missing key
             // throws.
-            m_answerTime = Convert.ToInt64(dict["AnswerTime"]);
+            m_answerDeadline = Convert.ToInt64(dict["AnswerTime"]);
             m_ClassicModeCurStarNum = Convert.ToInt32(dict["CurStarNum"]);
         }
     } // class PlayerAI

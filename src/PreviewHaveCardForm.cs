@@ -55,7 +55,7 @@ namespace MyGame
         private void CreateSeriesItemList()
         {
             // 计算数组
-            var dictionary = new Dictionary<int, List<CollectCardData>>();
+            var cardsBySeries = new Dictionary<int, List<CollectCardData>>();
             // Records series in first-seen order, because Dictionary enumeration order is not
             // guaranteed. For example, cards in series 3, 1, 3, 2 give rows 3, 1, 2.
             var seriesList = new List<int>();
@@ -66,30 +66,30 @@ namespace MyGame
                     seriesList.Add(item.DRCollectCard.Series);
                 }
                 
-                if (dictionary.ContainsKey(item.DRCollectCard.Series))
+                if (cardsBySeries.ContainsKey(item.DRCollectCard.Series))
                 {
-                    dictionary[item.DRCollectCard.Series].Add(item);
+                    cardsBySeries[item.DRCollectCard.Series].Add(item);
                 }
                 else
                 {
-                    dictionary[item.DRCollectCard.Series] = new List<CollectCardData>{item};
+                    cardsBySeries[item.DRCollectCard.Series] = new List<CollectCardData>{item};
                 }
             }
 
             // 生成item，根据item生成item
-            foreach (var item in seriesList)
+            foreach (var seriesId in seriesList)
             {
                 var seriesItem = Instantiate(m_CardSeriesItemTmp);
                 // SetParent keeps world scale by default, so the local scale is reset to one
                 // afterwards.
                 seriesItem.transform.SetParent(m_CardSeriesContent);
                 seriesItem.transform.localScale = Vector3.one;
-                seriesItem.SetSeriesName(GetSeriesName(item));
+                seriesItem.SetSeriesName(GetSeriesName(seriesId));
                 // The key always exists, because every id in seriesList was added to the
-                // dictionary in the same pass.
-                foreach (var item2 in dictionary[item])
+                // cardsBySeries in the same pass.
+                foreach (var card in cardsBySeries[seriesId])
                 {
-                    seriesItem.AddItem(item2);
+                    seriesItem.AddItem(card);
                 }
             }
         }

@@ -5,9 +5,9 @@ using UnityEngine;
 namespace MyGame
 {
     /// <summary>
-    /// The subject wheel: seven equal sectors in SubjectType order. OnClick spins it for about two
+    /// The subject wheel: seven equal sectors in SubjectType order. SpinTo spins it for about two
     /// seconds to land on the given subject, then reports that subject to every subscribed
-    /// callback. A click while it spins is ignored.
+    /// callback. A call while it spins is ignored.
     /// </summary>
     public class Turntable : MonoBehaviour
     {
@@ -29,7 +29,7 @@ namespace MyGame
             m_OnFinishCallback -= callback;
         }
 
-        public void OnClick(SubjectType subject)
+        public void SpinTo(SubjectType subject)
         {
             if (m_SpinTween != null && m_SpinTween.IsActive())
             {
